@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute; it has no members of its own.
+/// </summary>
+public class CompactAttribute : PropertyAttribute
+{
+}
