@@ -1,0 +1,72 @@
+using Drakkar;
+
+// 60 bits, one per ACHIEVEMENTS value; Player sets them and saves them with the game.
+public static class Achievements
+{
+	public static BitArray achievements = new BitArray(60);
+}
+
+// Ten tiers for each Player.Notify_ kind, in Notify order.
+public enum ACHIEVEMENTS
+{
+	GEAR_1,
+	GEAR_2,
+	GEAR_3,
+	GEAR_4,
+	GEAR_5,
+	GEAR_6,
+	GEAR_7,
+	GEAR_8,
+	GEAR_9,
+	GEAR_10,
+	JUMP_1,
+	JUMP_2,
+	JUMP_3,
+	JUMP_4,
+	JUMP_5,
+	JUMP_6,
+	JUMP_7,
+	JUMP_8,
+	JUMP_9,
+	JUMP_10,
+	JUMP_ATTACK_1,
+	JUMP_ATTACK_2,
+	JUMP_ATTACK_3,
+	JUMP_ATTACK_4,
+	JUMP_ATTACK_5,
+	JUMP_ATTACK_6,
+	JUMP_ATTACK_7,
+	JUMP_ATTACK_8,
+	JUMP_ATTACK_9,
+	JUMP_ATTACK_10,
+	DEATH_1,
+	DEATH_2,
+	DEATH_3,
+	DEATH_4,
+	DEATH_5,
+	DEATH_6,
+	DEATH_7,
+	DEATH_8,
+	DEATH_9,
+	DEATH_10,
+	FALL_1,
+	FALL_2,
+	FALL_3,
+	FALL_4,
+	FALL_5,
+	FALL_6,
+	FALL_7,
+	FALL_8,
+	FALL_9,
+	FALL_10,
+	MAX_COMBO_1,
+	MAX_COMBO_2,
+	MAX_COMBO_3,
+	MAX_COMBO_4,
+	MAX_COMBO_5,
+	MAX_COMBO_6,
+	MAX_COMBO_7,
+	MAX_COMBO_8,
+	MAX_COMBO_9,
+	MAX_COMBO_10
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The follow modes, in the order of Camera_SM's first states.
+/// </summary>
+public enum CAMERA_MODE
+{
+	NORMAL = 0,
+	VERTICAL,
+	BACKWARD,
+	CUSTOM,
+	PIVOT
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Drakkar
+{
+	public static class DDebug
+	{
+		public static void Log(string s)
+		{
+			Debug.Log(s);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Drakkar
+{
+	public class SpriteState
+	{
+		public Vector3 Position;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Drakkar
+{
+	public class SpriteTracker
+	{
+		public bool Enable;
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Casts a short ray down from just above the feet.
+/// </summary>
+[System.Serializable]
+public class GroundCollision
+{
+	public float Offset = 0.1f;
+	public float Distance = 0.3f;
+	public int GroundLayers = (1 << 8) | (1 << 10) | (1 << 18);
+	
+	public bool IsOnGround(Transform t)
+	{
+		return Physics.Raycast(t.position + Vector3.up * Offset, Vector3.down, Distance, GroundLayers);
+	}
+	
+	public bool IsOnRealGround(Transform t)
+	{
+		return Physics.Raycast(t.position + Vector3.up * Offset, Vector3.down, Distance, 1 << 10);
+	}
+}

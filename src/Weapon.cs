@@ -1,0 +1,33 @@
+using UnityEngine;
+using Drakkar;
+
+/// <summary>
+/// A melee weapon in Charlie's hand.
+/// </summary>
+public class Weapon : MonoBehaviour
+{
+	public static int floorLayer = 1 << LayerMask.NameToLayer("Floor");
+	public static int dynamicsLayer = 1 << LayerMask.NameToLayer("Dynamics");
+	public static int destroyableLayer = 1 << LayerMask.NameToLayer("Destroyable");
+	public static int pushableLayer = 1 << LayerMask.NameToLayer("Pushable");
+	
+	[Spawnable]
+	public GameObject Impact;
+	public float Speed = 1;
+	
+	internal GameObject _gameObject;
+	internal bool Active;
+	
+	void Awake()
+	{
+		_gameObject = gameObject;
+	}
+	
+	public void Show(bool on)
+	{
+		Active = on;
+		_gameObject.SetActive(on);
+	}
+	
+	public void TurnOnOff(bool on) {}
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class WeaponInfo
+{
+	public int Ammo;
+	public bool Possessed;
+}

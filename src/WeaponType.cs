@@ -1,0 +1,6 @@
+public enum WeaponType
+{
+	CUT,
+	GUN,
+	ENERGY
+}
