@@ -9,7 +9,7 @@ public static partial class Levels
 		GameObject go = Obj("Spawner", Vector3.zero);
 		go.SetActive(false);
 		D_MainSpawner s = go.AddComponent<D_MainSpawner>();
-		s.Prefabs = prefabs;
+		s.Prefabs = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(prefabs, CharliePrefabs()));
 		Obj("SubSpawner", Vector3.zero, go.transform).AddComponent<D_SubSpawner>();
 		go.SetActive(true);
 		return s;
@@ -48,6 +48,8 @@ public static partial class Levels
 		GameObject go = Obj("Game", Vector3.zero);
 		go.SetActive(false);
 		for(int i = 0; i < 4; i++) go.AddComponent<AudioSource>();
+		// the machine wakes first: a pad found at Game_SC's Awake sends "Joy_YES" at once
+		go.AddComponent<Game_SM>();
 		Game_SC gc = go.AddComponent<Game_SC>();
 		gc.Sounds = new GameSoundSet();
 		gc.Sounds.KeySetSound = Sound("KeySet");
@@ -62,7 +64,6 @@ public static partial class Levels
 		gc.NotifyScroll = Linear();
 		gc.SilverMedalCoins = 5;
 		gc.GoldMedalCoins = 10;
-		go.AddComponent<Game_SM>();
 		go.SetActive(true);
 		return gc;
 	}

@@ -113,9 +113,7 @@ public class Activator_SC : State_Controller
 	void OnTriggerExit(Collider coll)
 	{
 		if(Shootable && coll.gameObject.layer != 22 && coll.gameObject.layer != 20) return;
-		// Exit accepts only layer 9, not 21, so objects on layer 21 add to HowMany on entry
-		// without taking it back on exit.
-		if(!Shootable && !MustStayOn && coll.gameObject.layer != 9) return;
+		if(!Shootable && !MustStayOn && coll.gameObject.layer != 9 && coll.gameObject.layer != 21) return;
 		
 		Free();
 		

@@ -72,7 +72,7 @@ public class Activator_SM : StateMachine<Activator_SC>
 		
 		if(sc.busy) return;
 		
-		sc.fxSpot.Emit(1);
+		if(sc.fxSpot) sc.fxSpot.Emit(1);
 		if(sc.SpecialSound) sc._audioM.PlaySound(sc.SpecialSound);
 		sc.Get_Msg("on",null);
 	}
@@ -85,9 +85,7 @@ public class Activator_SM : StateMachine<Activator_SC>
 		
 			if(sc._audioM == null)
 			{
-				// An AudioManager is created only when an activation or deactivation sound exists,
-				// yet hit and key sounds still use _audioM.
-				if(sc.ActivationSound || sc.DeactivationSound)
+				if(sc.ActivationSound || sc.DeactivationSound || sc.SpecialSound || sc.NeedsKey != string.Empty)
 				{
 					sc._audioM = new AudioManager(sc._gameObject);
 				}

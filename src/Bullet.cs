@@ -66,9 +66,7 @@ public class Bullet : MonoBehaviour {
 		if(Target) {
 			_transform.LookAt(Target, Vector3.up);
 			
-			// Reads the internal target field, not Target, so that field must be set whenever
-			// Target is.
-			if(!target.activeInHierarchy) {
+			if(!Target.gameObject.activeInHierarchy) {
 				Explode();
 			}
 		}

@@ -1,6 +1,4 @@
-/// <summary>
-/// The follow modes, in the order of Camera_SM's first states.
-/// </summary>
+// The follow modes, in the order of Camera_SM's first states
 public enum CAMERA_MODE
 {
 	NORMAL = 0,

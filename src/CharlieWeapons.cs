@@ -21,5 +21,10 @@ public class CharlieWeapons
 	internal int CurrentWeapon;
 	internal Weapon currentCut;
 	
-	public void Init() {}
+	// Empty hands
+	public void Init()
+	{
+		foreach(Weapon w in WeaponsCut) w.Show(false);
+		foreach(GunConfig g in Guns) g.rightHandSpawned.SetActive(false);
+	}
 }

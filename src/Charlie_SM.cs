@@ -187,6 +187,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
         Edit_State((byte)STATES.JUMP_ATTACK_B);
         Set_State_Event(SM_STATE_EVENT.ON_ENTER,JAttack_B_StateEnter);
         Set_State_Event(SM_STATE_EVENT.ON_UPDATE,JAttack_B_StateUpdate);
+        Set_State_Event(SM_STATE_EVENT.ON_EXIT,()=>{sc._gameObject.layer=9;});
 
         // JUMP + ATTACK C
         Edit_State((byte)STATES.JUMP_ATTACK_C);
@@ -307,7 +308,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
             // Reached only in combat, with at least one combat notification and no instant trap
             // already active.
             D_MainSpawner.spawn(sc.Weapons.Traps[Player.SaveGame.TrapSlots[sc.TrapGUIControl.Selected]].Prefab);
-            Player.SaveGame.TrapsInfo[Player.SaveGame.TrapSlots[sc.TrapGUIControl.Selected]].Ammo += 1;
+            Player.SaveGame.TrapsInfo[Player.SaveGame.TrapSlots[sc.TrapGUIControl.Selected]].Ammo -= 1;
         }
         else
         {
@@ -436,10 +437,11 @@ public class Charlie_SM : StateMachine<Charlie_SC>
         float distance = gun.MaxDistance;
         sc.MeshRoot.localPosition = Vector3.zero;
 
-        info.Ammo = Mathf.Clamp(info.Ammo+1, 0, 100000000);
+        info.Ammo -= 1;
 
         if(info.Ammo < 0)
         {
+              info.Ammo = 0;
               sc.OutOfAmmo();
               sc.EndAttackState();
               return;
@@ -474,7 +476,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
                             if(D_MainSpawner.spawn(gun.Debris))
                             {
                                 D_MainSpawner.instance.tr.position = hit.point;
-                                D_MainSpawner.instance.tr.rotation.SetLookRotation(hit.normal, Vector3.up);
+                                D_MainSpawner.instance.tr.rotation = Quaternion.LookRotation(hit.normal, Vector3.up);
                             }
                         break;
                     }
@@ -498,7 +500,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
                             if(D_MainSpawner.spawn(gun.Debris))
                             {
                                 D_MainSpawner.instance.tr.position = hit.point;
-                                D_MainSpawner.instance.tr.rotation.SetLookRotation(hit.normal, Vector3.up);
+                                D_MainSpawner.instance.tr.rotation = Quaternion.LookRotation(hit.normal, Vector3.up);
                             }
                         break;
                     }
@@ -1050,8 +1052,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
     void JAttack_B_StateEnter()
     {
-        // The dive switches to layer 21 until JUMP_ATTACK_C restores layer 9. Nothing else here
-        // puts the layer back if this state is left another way.
+        // The dive switches to layer 21; leaving this state restores layer 9.
         sc._gameObject.layer = 21;
 
         sc.Weapons.currentCut.TurnOnOff(false);

@@ -507,10 +507,10 @@ while(true)
 		}else
 		if(CurrentController == CONTROLLERS.MOGA)
 		{
-			// Pro_Controller is not reset here, unlike the other disconnect paths.
 			if(JoyPad && !Moga_ControllerManager.instance.isControllerConnected())
 			{
 			JoyPad = false;
+			Pro_Controller = false;
 			CurrentController = CONTROLLERS.NONE;
 			Drakkar.DDebug.Log("Joypad MOGA Disconnected");
 			

@@ -28,6 +28,7 @@ public class FlyingPlatform_SM : StateMachine<FlyingPlatform_SC>
 		
 		#region STILL State
 		Edit_State((byte)STATES.STILL); //Accede a los ajustes del estado
+		Set_State_Event(SM_STATE_EVENT.ENTER, Still_StateEnter);
 
 		// Only STILL listens for "on"; a moving platform ignores it.
 		Register_State_Msg("on", ()=>	Change_State((byte)STATES.TO_END));		//Manda la orden de ir al final
@@ -57,9 +58,6 @@ public class FlyingPlatform_SM : StateMachine<FlyingPlatform_SC>
 		sc.end = sc.End.position;
 	}
 	
-	/// <summary>
-	/// Not registered as a state event in Setup_States, so it does not run on entering STILL.
-	/// </summary>
 	void Still_StateEnter()	
 	{
 		sc._rigidbody.velocity = UnityEngine.Vector3.zero;

@@ -23,5 +23,6 @@ public class GunConfig
 	public ParticleSystem rightParticle;
 	public string IdleAnimation = "Idle";
 	public string RunAnimation = "Run";
+	public string FireAnimation = "Fire";
 	public GameObject rightHandSpawned;
 }

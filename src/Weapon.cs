@@ -18,6 +18,8 @@ public class Weapon : MonoBehaviour
 	internal GameObject _gameObject;
 	internal bool Active;
 	
+	GameObject armed;
+	
 	void Awake()
 	{
 		_gameObject = gameObject;
@@ -29,5 +31,13 @@ public class Weapon : MonoBehaviour
 		_gameObject.SetActive(on);
 	}
 	
-	public void TurnOnOff(bool on) {}
+	// Armed: its Impact rides on the blade
+	public void TurnOnOff(bool on)
+	{
+		if(armed) armed.SetActive(false);
+		armed = null;
+		if(!on) return;
+		D_MainSpawner.spawnAndParent(Impact, transform);
+		armed = D_MainSpawner.instance.tr.gameObject;
+	}
 }

@@ -7,6 +7,8 @@ public static class Host
 	public static int ProcessorCount = 4;
 	public static bool SignedIn;
 	internal static bool mogaOn, mogaPro;
+	public static int GizmoLines, GizmoSpheres;	// gizmo calls drawn, and the last line's start
+	public static Vector3 GizmoLine;
 	public static void Reset()
 	{
 		World.Reset();
@@ -21,8 +23,11 @@ public static class Host
 		Application.loadedLevel = 0;
 		Application.loadedLevelName = "";
 		ScreenSize(1280, 720);
+		Screen.sleepTimeout = 0;
+		Application.targetFrameRate = -1;
 		ProcessorCount = 4;
 		SignedIn = mogaOn = mogaPro = false;
+		GizmoLines = GizmoSpheres = 0;
 	}
 	public static void Register(int index, string name, Action build) => World.levels.Add((index, name, build));
 	public static void Load(int index) => World.Load(index);

@@ -32,7 +32,7 @@ public static class Moga_Input
 	public static bool GetKey(KeyCode k) => Host.mogaOn && Input.GetKey(k);
 	public static bool GetKeyDown(KeyCode k) => Host.mogaOn && Input.GetKeyDown(k);
 	public static bool GetKeyUp(KeyCode k) => Host.mogaOn && Input.GetKeyUp(k);
-	public static float GetAxis(string a) => Host.mogaOn ? Input.GetAxis(a) : 0;
+	public static float GetAxis(string a) => Input.GetAxis(a);
 }
 
 public static class PlayGameServices

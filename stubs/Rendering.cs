@@ -204,10 +204,10 @@ public static class Gizmos
 	public static void DrawIcon(Vector3 c, string name) { }
 	public static void DrawIcon(Vector3 c, string name, bool allowScaling) { }
 	public static void DrawSphere(Vector3 c, float r) { }
-	public static void DrawWireSphere(Vector3 c, float r) { }
+	public static void DrawWireSphere(Vector3 c, float r) { Host.GizmoSpheres++; }
 	public static void DrawCube(Vector3 c, Vector3 s) { }
 	public static void DrawWireCube(Vector3 c, Vector3 s) { }
-	public static void DrawLine(Vector3 a, Vector3 b) { }
+	public static void DrawLine(Vector3 a, Vector3 b) { Host.GizmoLines++; Host.GizmoLine = a; }
 	public static void DrawRay(Vector3 a, Vector3 d) { }
 }
 

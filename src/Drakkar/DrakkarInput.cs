@@ -9,19 +9,11 @@ namespace Drakkar
 		public static Vector2 drag;
 		
 		static GUIDriver driver;
-		static Vector3 last;
-		static int frame = -1;
 		
-		// Once a frame: the pointer's move in pixels while held
+		// The first touch's move in pixels this frame
 		static void Poll()
 		{
-			if(frame == Time.frameCount) return;
-			frame = Time.frameCount;
-			Vector3 p = Input.mousePosition;
-			bool held = Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0);
-			drag.x = held ? p.x - last.x : 0f;
-			drag.y = held ? p.y - last.y : 0f;
-			last = p;
+			drag = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved ? Input.GetTouch(0).deltaPosition : Vector2.zero;
 		}
 		
 		public static bool NeedsGUIDriver()
@@ -48,7 +40,6 @@ namespace Drakkar
 		
 		public static bool IsInside(Sprite s)
 		{
-			Poll();
 			if(!s.enable || !s.gui.gameObject.activeInHierarchy) return false;
 			Vector3 p = D_DrakkarGUI.ToGUI(Input.mousePosition);
 			Vector3 c = s.DrivenBy.Driver.localPosition;

@@ -14,6 +14,7 @@ namespace Drakkar
 		byte initial, current, prev, edit;
 		bool started, firstFrame;
 		float timer;
+		int timerFrame;
 		Action timerCall;
 		
 		protected void Init_StateMachine(byte count, byte initialState)
@@ -96,7 +97,8 @@ namespace Drakkar
 			Call(events[(int)SM_MACHINE_EVENT.UPDATE_EXTERNAL]);
 			Call(stateEvents[current, (int)SM_STATE_EVENT.ON_UPDATE]);
 			
-			if(timerCall != null && (timer -= DrakkarTime.DeltaTime()) <= 0)
+			// counted from the frame after it was set, so it fires after t
+			if(timerCall != null && timerFrame != UnityEngine.Time.frameCount && (timer -= DrakkarTime.DeltaTime()) <= 0)
 			{
 				Action fn = timerCall;
 				timerCall = null;
@@ -122,6 +124,8 @@ namespace Drakkar
 		
 		internal override void Handle_Msg(string msg)
 		{
+			// a message before the machine's Awake finds no handlers
+			if(msgs == null) return;
 			Action fn;
 			Dictionary<string, Action> m = stateMsgs[current];
 			if(m != null && m.TryGetValue(msg, out fn)) fn();
@@ -142,6 +146,7 @@ namespace Drakkar
 		protected void Set_Timer(float t, Action fn)
 		{
 			timer = t;
+			timerFrame = UnityEngine.Time.frameCount;
 			timerCall = fn;
 		}
 		
