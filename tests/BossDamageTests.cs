@@ -10,7 +10,7 @@ public class BossDamageTests
 	internal static T Add<T>(GameObject g) where T : Component { return g.AddComponent<T>(); }
 	static Material Mat(string n) { return new Material((Shader)null) { name = n }; }
 	static string Skin(Component c) { return c.renderer.sharedMaterial.name; }
-	static void Hit(Component c, D t, float d) { new Damage { Type = t, BaseDamage = d }.SendHit((State_Controller)c, null, null); }
+	static void Hit(State_Controller c, D t, float d) { new Damage { Type = t, BaseDamage = d }.SendHit(c, null, null); }
 	
 	// A boss leg: a collider and a mesh with Hit and Freeze skins
 	internal static BossPart_SC Leg(State_Controller boss = null, int layer = 0)
@@ -21,8 +21,7 @@ public class BossDamageTests
 		Add<SkinSwitcher>(go).Skins = new[] { Mat("Hit"), Mat("Freeze") };
 		BossPart_SC p = Add<BossPart_SC>(go); p.BossPart = 2; p.Boss = boss;
 		p.Properties = new PuppetProperties { Energy = 10, HitSpot = go.transform };
-		Add<BossPart_SM>(go);
-		On(go);
+		Add<BossPart_SM>(go); On(go);
 		return p;
 	}
 	
@@ -30,21 +29,17 @@ public class BossDamageTests
 	public void BossPartFlashesFreezesAndReportsItsDeath()
 	{
 		Fresh.World();
-		GameObject fx = Off("HitCut");
-		Levels.Spawner(fx);
-		State_Controller boss = Add<State_Controller>(new GameObject("Boss"));
-		BossPart_SC leg = Leg(boss);
+		GameObject fx = Off("HitCut"); Levels.Spawner(fx);
+		State_Controller boss = Add<State_Controller>(new GameObject("Boss")); BossPart_SC leg = Leg(boss);
 		Host.Run();
 		Hit(leg, D.CUT, 3);
 		Assert.Equal("Hit", Skin(leg));
 		Host.Run(8);
 		Assert.Equal("Skin", Skin(leg));
-		leg.Get_Msg("Frozen", null);
-		Hit(leg, D.CUT, 3);
+		leg.Get_Msg("Frozen", null); Hit(leg, D.CUT, 3);
 		Host.Run(8);
 		Assert.Equal("Freeze", Skin(leg));
-		Hit(leg, D.FIRE, 60);
-		Hit(leg, D.FRAGGED, 60);
+		Hit(leg, D.FIRE, 60); Hit(leg, D.FRAGGED, 60);
 		Assert.Equal(1.8f, leg.Properties.CurrentEnergy, 3);
 		leg.Properties.HitVFX(D.CUT);
 		Assert.True(D_MainSpawner.instance.pools[fx][0].activeSelf);
@@ -53,7 +48,7 @@ public class BossDamageTests
 	}
 	
 	[Fact]
-	public void DamageAreaImpactBeamAndBulletHitWhatTheyTouch()
+	public void DamageDeliveryHitsWhatItTouches()
 	{
 		Fresh.World();
 		GameObject seq = new GameObject("Seq"), slash = Off("Slash"), beam = Off("Beam"), go = Off("Bullet"), boom = Off("Boom"), area = new GameObject("Area");
@@ -88,12 +83,9 @@ public class BossDamageTests
 		b.Target = null;
 		On(go);
 		go.SendMessage("OnTriggerEnter", Levels.Box(area, Vector3.one, 10));
-		Host.Run(25);
-		Assert.True(go.activeSelf);
-		Host.Run();
-		Assert.False(go.activeSelf);
-		On(go);
-		go.SendMessage("OnTriggerEnter", player.collider);
+		Host.Run(25); Assert.True(go.activeSelf);
+		Host.Run(); Assert.False(go.activeSelf);
+		On(go); go.SendMessage("OnTriggerEnter", player.collider);
 		Assert.False(go.activeSelf);
 	}
 }
