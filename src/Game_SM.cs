@@ -224,18 +224,18 @@ public class Game_SM : StateMachine<Game_SC>
 		else if(b >= BONUS_TYPE.ENERGY_SHOCK)
 		{
 			i = b - BONUS_TYPE.ENERGY_SHOCK;
-			Weapon(s.EnergyInfo[i],w.Energy[i].DefaultAmmo,WeaponType.ENERGY,i);
+			Arm(s.EnergyInfo[i],w.Energy[i].DefaultAmmo,WeaponType.ENERGY,i);
 		}
 		else if(b >= BONUS_TYPE.PISTOL)
 		{
 			i = b - BONUS_TYPE.PISTOL;
-			Weapon(s.GunsInfo[i],w.Guns[i].DefaultAmmo,WeaponType.GUN,i);
+			Arm(s.GunsInfo[i],w.Guns[i].DefaultAmmo,WeaponType.GUN,i);
 		}
-		else Weapon(s.WeaponsInfo[b - BONUS_TYPE.BASEBALL_BAT],0,WeaponType.CUT,b - BONUS_TYPE.BASEBALL_BAT);
+		else Arm(s.WeaponsInfo[b - BONUS_TYPE.BASEBALL_BAT],0,WeaponType.CUT,b - BONUS_TYPE.BASEBALL_BAT);
 		sc.WeaponNames(b.ToString());
 	}
 	
-	static void Weapon(WeaponInfo info, int ammo, WeaponType type, int i)
+	static void Arm(WeaponInfo info, int ammo, WeaponType type, int i)
 	{
 		Player.SaveGame.WeaponSlots[(int)type] = i;
 		Own(info,ammo,Charlie_SC.instance.WeaponGUIControl,(int)type,Player.WeaponsNumber());

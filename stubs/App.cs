@@ -52,31 +52,22 @@ public static class PlayerPrefs
 	static T Get<T>(string k, T def) => d.TryGetValue(k, out var v) && v is T t ? t : def;
 	public static int GetInt(string k, int def = 0) => Get(k, def);
 	public static float GetFloat(string k, float def = 0) => Get(k, def);
-	public static string GetString(string k, string def = "") => Get(k, def);
 	public static void SetInt(string k, int v) => d[k] = v;
 	public static void SetFloat(string k, float v) => d[k] = v;
-	public static void SetString(string k, string v) => d[k] = v;
-	public static bool HasKey(string k) => d.ContainsKey(k);
-	public static void DeleteKey(string k) => d.Remove(k);
 	public static void DeleteAll() => d.Clear();
-	public static void Save() { }
 }
 
 public static class Debug
 {
 	public static bool isDebugBuild => true;
 	public static void Log(object m) => Console.WriteLine(m);
-	public static void LogWarning(object m) => Console.WriteLine("Warning: " + m);
 	public static void LogError(object m) => Console.WriteLine("Error: " + m);
-	public static void LogException(Exception e) => LogError(e);
-	public static void DrawLine(Vector3 a, Vector3 b, Color c = default, float t = 0) { }
 }
 
 public class TextAsset : Object
 {
 	internal string t = "";
 	public string text => t;
-	public override string ToString() => t;
 }
 
 public static class Resources
@@ -108,12 +99,11 @@ public static class Resources
 	}
 	public static Object[] LoadAll(string folder, Type t) => Array.FindAll(LoadAll(folder), o => t.IsInstanceOfType(o));
 	public static T[] LoadAll<T>(string folder) where T : Object => Array.ConvertAll(LoadAll(folder, typeof(T)), o => (T)o);
-	public static void UnloadUnusedAssets() { }
 }
 
-public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
 public static class Handheld
 {
-	public static bool PlayFullScreenMovie(string path, Color bg, FullScreenMovieControlMode mode = FullScreenMovieControlMode.Full) => true;
+	public static bool PlayFullScreenMovie(string path, Color bg, FullScreenMovieControlMode mode) => true;
 }

@@ -10,8 +10,6 @@ public sealed class GameObject : Object
 	internal Transform tr;
 	internal bool self = true;
 	public int layer;
-	public string tag = "Untagged";
-	public GameObject() : this("New Game Object") { }
 	public GameObject(string name)
 	{
 		this.name = name;
@@ -21,7 +19,6 @@ public sealed class GameObject : Object
 	}
 	internal GameObject(string name, bool bare) { this.name = name; }
 	public Transform transform => tr;
-	public GameObject gameObject => this;
 	public bool activeSelf => self;
 	public bool activeInHierarchy => self && (tr.p == null || tr.p.gameObject.activeInHierarchy);
 	public void SetActive(bool v)
@@ -30,7 +27,6 @@ public sealed class GameObject : Object
 		self = v;
 		World.RefreshTree(this);
 	}
-	public bool CompareTag(string t) => tag == t;
 	public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 	public Component AddComponent(Type t)
 	{
@@ -50,11 +46,6 @@ public sealed class GameObject : Object
 	}
 	public Component GetComponent(Type t) => comps.Find(c => t.IsInstanceOfType(c) && !c.destroyed);
 	public T[] GetComponents<T>() => comps.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)(object)c).ToArray();
-	public T GetComponentInChildren<T>(bool all = false)
-	{
-		var a = GetComponentsInChildren<T>(all);
-		return a.Length > 0 ? a[0] : default;
-	}
 	public T[] GetComponentsInChildren<T>(bool all = false)
 	{
 		var l = new List<T>();
@@ -67,29 +58,11 @@ public sealed class GameObject : Object
 		l.AddRange(GetComponents<T>());
 		foreach (var t in tr.children) t.gameObject.Collect(l, all);
 	}
-	public T GetComponentInParent<T>()
+	public void SendMessage(string m, object v = null)
 	{
-		for (var t = tr; t != null; t = t.p)
-		{
-			var c = t.gameObject.GetComponent<T>();
-			if (c != null) return c;
-		}
-		return default;
-	}
-	public void SendMessage(string m, object v = null, SendMessageOptions o = SendMessageOptions.DontRequireReceiver)
-	{
-		bool got = false;
 		if (activeInHierarchy)
-			foreach (var c in comps.ToArray()) got |= World.Send(c, m, v);
-		if (!got && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
+			foreach (var c in comps.ToArray()) World.Send(c, m, v);
 	}
-	public void SendMessage(string m, SendMessageOptions o) => SendMessage(m, null, o);
-	public void BroadcastMessage(string m, object v = null, SendMessageOptions o = SendMessageOptions.DontRequireReceiver)
-	{
-		SendMessage(m, v, SendMessageOptions.DontRequireReceiver);
-		foreach (var t in tr.children.ToArray()) t.gameObject.BroadcastMessage(m, v, SendMessageOptions.DontRequireReceiver);
-	}
-	public void BroadcastMessage(string m, SendMessageOptions o) => BroadcastMessage(m, null, o);
 	public static GameObject Find(string path)
 	{
 		var s = path.Split('/');
@@ -105,8 +78,6 @@ public sealed class GameObject : Object
 		}
 		return null;
 	}
-	public static GameObject FindWithTag(string t) => World.objects.Find(g => g.activeInHierarchy && g.tag == t);
-	public static GameObject[] FindGameObjectsWithTag(string t) => World.objects.FindAll(g => g.activeInHierarchy && g.tag == t).ToArray();
 	public Camera camera => GetComponent<Camera>();
 	public Renderer renderer => GetComponent<Renderer>();
 	public Rigidbody rigidbody => GetComponent<Rigidbody>();
@@ -128,17 +99,9 @@ public class Component : Object
 	public GameObject gameObject => g;
 	public Transform transform => g.tr;
 	public override string name { get => g.name; set => g.name = value; }
-	public string tag { get => g.tag; set => g.tag = value; }
-	public bool CompareTag(string t) => g.tag == t;
 	public T GetComponent<T>() => g.GetComponent<T>();
-	public Component GetComponent(Type t) => g.GetComponent(t);
-	public T[] GetComponents<T>() => g.GetComponents<T>();
-	public T GetComponentInChildren<T>(bool all = false) => g.GetComponentInChildren<T>(all);
 	public T[] GetComponentsInChildren<T>(bool all = false) => g.GetComponentsInChildren<T>(all);
-	public T GetComponentInParent<T>() => g.GetComponentInParent<T>();
-	public void SendMessage(string m, object v = null, SendMessageOptions o = SendMessageOptions.DontRequireReceiver) => g.SendMessage(m, v, o);
-	public void SendMessage(string m, SendMessageOptions o) => g.SendMessage(m, null, o);
-	public void BroadcastMessage(string m, object v = null, SendMessageOptions o = SendMessageOptions.DontRequireReceiver) => g.BroadcastMessage(m, v, o);
+	public void SendMessage(string m, object v = null) => g.SendMessage(m, v);
 	public Camera camera => g.camera;
 	public Renderer renderer => g.renderer;
 	public Rigidbody rigidbody => g.rigidbody;
@@ -158,14 +121,11 @@ public class Behaviour : Component
 		get => en;
 		set { if (en == value) return; en = value; World.Refresh(this); }
 	}
-	public bool isActiveAndEnabled => en && g.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
 {
 	public Coroutine StartCoroutine(IEnumerator e) => World.Start(this, e);
-	public void StopCoroutine(Coroutine c) => c?.Stop();
-	public void StopCoroutine(IEnumerator e) => World.routines.Find(c => c.e == e)?.Stop();
 	public void StopAllCoroutines()
 	{
 		foreach (var c in World.routines.ToArray()) if (c.owner == this) c.Stop();
@@ -178,24 +138,14 @@ public sealed class Coroutine : YieldInstruction
 {
 	internal MonoBehaviour owner;
 	internal IEnumerator e;
-	internal Coroutine child;
-	internal bool done;
-	internal int kind, frame;
-	internal double until;
+	internal bool done, eof;
+	internal int frame;
 	internal void Stop() { done = true; World.routines.Remove(this); }
 }
 
-public sealed class WaitForSeconds : YieldInstruction
-{
-	internal float s;
-	public WaitForSeconds(float seconds) { s = seconds; }
-}
-
 public sealed class WaitForEndOfFrame : YieldInstruction { }
-public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+public enum HideFlags { HideInHierarchy = 1 }
 
 public abstract class PropertyAttribute : Attribute { }
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -205,12 +155,3 @@ public sealed class RequireComponent : Attribute
 	public RequireComponent(params Type[] types) { this.types = types; }
 }
 public sealed class ExecuteInEditMode : Attribute { }
-public sealed class SerializeField : Attribute { }
-public sealed class HideInInspector : Attribute { }
-public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-public sealed class RangeAttribute : PropertyAttribute
-{
-	public readonly float min, max;
-	public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-}
-public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string h) { header = h; } }

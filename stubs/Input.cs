@@ -4,22 +4,16 @@ namespace UnityEngine;
 
 public enum KeyCode
 {
-	None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
-	Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-	A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-	UpArrow = 273, DownArrow, RightArrow, LeftArrow, RightShift = 303, LeftShift, RightControl, LeftControl, Menu = 319,
-	Mouse0 = 323, Mouse1, Mouse2,
+	Escape = 27, Menu = 319,
 	JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6,
-	JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13,
-	JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
+	JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11
 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 public struct Touch
 {
-	public int fingerId;
-	public Vector2 position, deltaPosition;
+	public Vector2 deltaPosition;
 	public TouchPhase phase;
 }
 
@@ -30,14 +24,7 @@ public static class Input
 	internal static string[] joysticks = new string[0];
 	internal static bool[] mouse = new bool[3], mDown = new bool[3], mUp = new bool[3];
 	internal static Vector3 pos, last;
-	internal static string Name(KeyCode k) => k switch
-	{
-		>= KeyCode.Alpha0 and <= KeyCode.Alpha9 => ((int)k - 48).ToString(),
-		>= KeyCode.JoystickButton0 and <= KeyCode.JoystickButton19 => "joystick button " + (k - KeyCode.JoystickButton0),
-		>= KeyCode.Mouse0 and <= KeyCode.Mouse2 => "mouse " + (k - KeyCode.Mouse0),
-		KeyCode.UpArrow => "up", KeyCode.DownArrow => "down", KeyCode.LeftArrow => "left", KeyCode.RightArrow => "right",
-		_ => k.ToString().ToLowerInvariant()
-	};
+	internal static string Name(KeyCode k) => k >= KeyCode.JoystickButton0 ? "joystick button " + (k - KeyCode.JoystickButton0) : k.ToString().ToLowerInvariant();
 	internal static void Set(string k, bool d)
 	{
 		if (d == keys.Contains(k)) return;
@@ -74,7 +61,6 @@ public static class Input
 	public static bool GetKeyDown(KeyCode k) => down.Contains(Name(k));
 	public static bool GetKeyUp(KeyCode k) => up.Contains(Name(k));
 	public static float GetAxis(string a) => axes.TryGetValue(a, out var v) ? v : 0;
-	public static float GetAxisRaw(string a) => GetAxis(a);
 	public static string[] GetJoystickNames() => (string[])joysticks.Clone();
 	public static bool GetMouseButton(int b) => mouse[b];
 	public static bool GetMouseButtonDown(int b) => mDown[b];
@@ -87,7 +73,7 @@ public static class Input
 		Vector2 d = pos - last;
 		return new Touch
 		{
-			position = pos, deltaPosition = d,
+			deltaPosition = d,
 			phase = mDown[0] ? TouchPhase.Began : mUp[0] ? TouchPhase.Ended : d == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved
 		};
 	}

@@ -10,29 +10,16 @@ public struct Vector2
 	public static Vector2 one => new Vector2(1, 1);
 	public float sqrMagnitude => x * x + y * y;
 	public float magnitude => Mathf.Sqrt(sqrMagnitude);
-	public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-	public void Normalize() { this = normalized; }
-	public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-	public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-	public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-	public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-	public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-	public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-	public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-	public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 	public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
 	public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-	public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 	public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-	public override string ToString() => $"({x:F1}, {y:F1})";
 }
 
 public struct Vector3
 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-	public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 	public static Vector3 zero => new Vector3(0, 0, 0);
 	public static Vector3 one => new Vector3(1, 1, 1);
 	public static Vector3 up => new Vector3(0, 1, 0);
@@ -54,21 +41,7 @@ public struct Vector3
 	public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 	public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 	public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-	public static float Angle(Vector3 a, Vector3 b) => Mathf.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1f, 1f)) * Mathf.Rad2Deg;
 	public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-	public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
-	{
-		Vector3 v = b - a; float m = v.magnitude;
-		return m <= d || m == 0 ? b : a + v / m * d;
-	}
-	public static Vector3 ClampMagnitude(Vector3 v, float l) => v.sqrMagnitude > l * l ? v.normalized * l : v;
-	public static Vector3 Project(Vector3 v, Vector3 n) { float s = Dot(n, n); return s < 1e-12f ? zero : n * Dot(v, n) / s; }
-	public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
-	public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
-	public static Vector3 SmoothDamp(Vector3 c, Vector3 t, ref Vector3 v, float time, float max = Mathf.Infinity, float dt = -1)
-	{
-		return new Vector3(Mathf.SmoothDamp(c.x, t.x, ref v.x, time, max, dt), Mathf.SmoothDamp(c.y, t.y, ref v.y, time, max, dt), Mathf.SmoothDamp(c.z, t.z, ref v.z, time, max, dt));
-	}
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 	public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -84,16 +57,10 @@ public struct Vector4
 {
 	public float x, y, z, w;
 	public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-	public static Vector4 zero => new Vector4();
-	public static Vector4 one => new Vector4(1, 1, 1, 1);
-	public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
 	public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
 	public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-	public static Vector4 operator *(float d, Vector4 a) => a * d;
 	public static bool operator ==(Vector4 a, Vector4 b) { var d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z + d.w * d.w < 1e-10f; }
 	public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
-	public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
-	public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
 }
 
 public struct Quaternion
@@ -122,7 +89,6 @@ public struct Quaternion
 		return new Quaternion(axis.x * s, axis.y * s, axis.z * s, Mathf.Cos(h));
 	}
 	public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-	public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 	public Vector3 eulerAngles
 	{
 		get
@@ -141,7 +107,6 @@ public struct Quaternion
 			}
 			return new Vector3(Mathf.Repeat(ax, 360), Mathf.Repeat(ay, 360), Mathf.Repeat(az, 360));
 		}
-		set { this = Euler(value); }
 	}
 	public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 	public static Quaternion LookRotation(Vector3 forward, Vector3 up)
@@ -153,8 +118,6 @@ public struct Quaternion
 		Vector3 u = q * Vector3.up, w = Vector3.Cross(f, r);
 		return AngleAxis(Mathf.Atan2(Vector3.Dot(Vector3.Cross(u, w), f), Vector3.Dot(u, w)) * Mathf.Rad2Deg, f) * q;
 	}
-	public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-	public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 	public static Quaternion FromToRotation(Vector3 a, Vector3 b)
 	{
 		a = a.normalized; b = b.normalized;
@@ -186,25 +149,17 @@ public struct Quaternion
 		float th = Mathf.Acos(d), s = Mathf.Sin(th), wa = Mathf.Sin((1 - t) * th) / s, wb = Mathf.Sin(t * th) / s;
 		return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
 	}
-	public static float Angle(Quaternion a, Quaternion b) => Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
-	public static Quaternion RotateTowards(Quaternion a, Quaternion b, float maxDeg)
-	{
-		float ang = Angle(a, b);
-		return ang == 0 ? b : Slerp(a, b, Mathf.Min(1f, maxDeg / ang));
-	}
 }
 
 public struct Matrix4x4
 {
-	public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+	public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m33;
 	public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
 	public static Matrix4x4 TRS(Vector3 p, Quaternion q, Vector3 s)
 	{
 		Vector3 r = q * new Vector3(s.x, 0, 0), u = q * new Vector3(0, s.y, 0), f = q * new Vector3(0, 0, s.z);
 		return new Matrix4x4 { m00 = r.x, m10 = r.y, m20 = r.z, m01 = u.x, m11 = u.y, m21 = u.z, m02 = f.x, m12 = f.y, m22 = f.z, m03 = p.x, m13 = p.y, m23 = p.z, m33 = 1 };
 	}
-	public Vector3 MultiplyVector(Vector3 v) => new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-	public Vector3 MultiplyPoint(Vector3 v) => MultiplyVector(v) + new Vector3(m03, m13, m23);
 }
 
 public struct Color
@@ -214,114 +169,73 @@ public struct Color
 	public Color(float r, float g, float b) : this(r, g, b, 1) { }
 	public static Color red => new Color(1, 0, 0);
 	public static Color green => new Color(0, 1, 0);
-	public static Color blue => new Color(0, 0, 1);
 	public static Color white => new Color(1, 1, 1);
 	public static Color black => new Color(0, 0, 0);
-	public static Color yellow => new Color(1, 0.92f, 0.016f);
 	public static Color cyan => new Color(0, 1, 1);
-	public static Color magenta => new Color(1, 0, 1);
 	public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-	public static Color grey => gray;
-	public static Color clear => new Color(0, 0, 0, 0);
 	public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
 	public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
 	public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
 	public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
 	public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-	public static Color operator *(float d, Color x) => x * d;
 	public static bool operator ==(Color x, Color y) => (Vector4)x == (Vector4)y;
 	public static bool operator !=(Color x, Color y) => !(x == y);
 	public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-	public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
 	public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 }
 
 public static class Mathf
 {
-	public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
-	public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon;
+	public const float PI = (float)Math.PI;
+	public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
 	public static float Sin(float f) => (float)Math.Sin(f);
 	public static float Cos(float f) => (float)Math.Cos(f);
 	public static float Tan(float f) => (float)Math.Tan(f);
 	public static float Asin(float f) => (float)Math.Asin(f);
 	public static float Acos(float f) => (float)Math.Acos(f);
-	public static float Atan(float f) => (float)Math.Atan(f);
 	public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 	public static float Sqrt(float f) => (float)Math.Sqrt(f);
-	public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 	public static float Abs(float f) => Math.Abs(f);
-	public static int Abs(int f) => Math.Abs(f);
 	public static float Min(float a, float b) => a < b ? a : b;
-	public static int Min(int a, int b) => a < b ? a : b;
 	public static float Max(float a, float b) => a > b ? a : b;
 	public static int Max(int a, int b) => a > b ? a : b;
 	public static float Sign(float f) => f >= 0 ? 1f : -1f;
 	public static float Floor(float f) => (float)Math.Floor(f);
-	public static float Ceil(float f) => (float)Math.Ceiling(f);
-	public static float Round(float f) => (float)Math.Round(f);
-	public static int FloorToInt(float f) => (int)Math.Floor(f);
-	public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-	public static int RoundToInt(float f) => (int)Math.Round(f);
 	public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
 	public static int Clamp(int v, int a, int b) => v < a ? a : v > b ? b : v;
 	public static float Clamp01(float v) => Clamp(v, 0, 1);
 	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
-	public static float SmoothStep(float a, float b, float t) { t = Clamp01(t); t = -2 * t * t * t + 3 * t * t; return b * t + a * (1 - t); }
 	public static float Repeat(float t, float l) => Clamp(t - Floor(t / l) * l, 0, l);
 	public static float PingPong(float t, float l) { t = Repeat(t, l * 2); return l - Abs(t - l); }
-	public static float DeltaAngle(float a, float b) { float d = Repeat(b - a, 360); return d > 180 ? d - 360 : d; }
-	public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
-	public static float MoveTowards(float a, float b, float d) => Abs(b - a) <= d ? b : a + Sign(b - a) * d;
-	public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1.1754944E-38f * 8);
-	public static float SmoothDamp(float c, float t, ref float v, float time, float max = Infinity, float dt = -1)
-	{
-		if (dt < 0) dt = Time.deltaTime;
-		time = Max(0.0001f, time);
-		float o = 2f / time, x = o * dt, e = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-		float ch = c - t, to = t, mc = max * time;
-		ch = Clamp(ch, -mc, mc); t = c - ch;
-		float tmp = (v + o * ch) * dt;
-		v = (v - o * tmp) * e;
-		float r = t + (ch + tmp) * e;
-		if (to - c > 0f == r > to) { r = to; v = dt > 0 ? (r - to) / dt : 0; }
-		return r;
-	}
 }
 
 public struct Rect
 {
 	public float x, y, width, height;
 	public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; }
-	public float xMax => x + width;
-	public float yMax => y + height;
-	public bool Contains(Vector2 p) => p.x >= x && p.x < xMax && p.y >= y && p.y < yMax;
-	public bool Contains(Vector3 p) => Contains((Vector2)p);
 }
 
 public struct Bounds
 {
 	public Vector3 center, size;
 	public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-	public Vector3 extents { get => size * 0.5f; set => size = value * 2f; }
+	public Vector3 extents => size * 0.5f;
 	public Vector3 min => center - extents;
 	public Vector3 max => center + extents;
-	public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
 }
 
 public struct Ray
 {
 	Vector3 d;
 	public Vector3 origin { get; set; }
-	public Vector3 direction { get => d; set => d = value.normalized; }
+	public Vector3 direction => d;
 	public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; d = direction.normalized; }
-	public Vector3 GetPoint(float distance) => origin + d * distance;
 }
 
 public struct Keyframe
 {
 	public float time, value, inTangent, outTangent;
-	public Keyframe(float time, float value) : this(time, value, 0, 0) { }
 	public Keyframe(float time, float value, float inTangent, float outTangent)
 	{
 		this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -337,7 +251,6 @@ public class AnimationCurve
 		float s = (v1 - v0) / (t1 - t0);
 		return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
 	}
-	public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 	public float Evaluate(float t)
 	{
 		int n = keys.Length;
@@ -356,21 +269,8 @@ public class AnimationCurve
 
 public static class Random
 {
-	static int s;
 	static System.Random r = new System.Random();
-	public static int seed { get => s; set { s = value; r = new System.Random(value); } }
 	public static float value => (float)r.NextDouble();
 	public static int Range(int min, int max) => min < max ? r.Next(min, max) : min;
 	public static float Range(float min, float max) => min + (max - min) * value;
-	public static Vector3 insideUnitSphere
-	{
-		get
-		{
-			while (true)
-			{
-				Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				if (v.sqrMagnitude <= 1) return v;
-			}
-		}
-	}
 }

@@ -22,14 +22,9 @@ public class Object
 		return ReferenceEquals(a, b);
 	}
 	public static bool operator !=(Object a, Object b) => !(a == b);
-	public override string ToString() => name + " (" + GetType().Name + ")";
 	internal Object Copy() => (Object)MemberwiseClone();
-	public static Object Instantiate(Object o) => World.Clone(o, null, null);
-	public static Object Instantiate(Object o, Vector3 p, Quaternion q) => World.Clone(o, p, q);
-	public static T Instantiate<T>(T o) where T : Object => (T)World.Clone(o, null, null);
+	public static Object Instantiate(Object o) => World.Clone(o);
 	public static void Destroy(Object o) { if (Alive(o) && !World.doomed.Contains(o)) World.doomed.Add(o); }
-	public static void Destroy(Object o, float t) { if (Alive(o)) World.timed.Add((o, Time.time + t)); }
-	public static void DestroyImmediate(Object o) => World.Kill(o);
 	public static void DontDestroyOnLoad(Object o)
 	{
 		if (o is Component c) o = c.gameObject;
@@ -57,7 +52,6 @@ static class World
 {
 	internal static List<GameObject> objects = new();
 	internal static List<Object> doomed = new();
-	internal static List<(Object o, float t)> timed = new();
 	internal static List<Coroutine> routines = new();
 	internal static List<(int i, string n, Action b)> levels = new();
 	internal static object pending;
@@ -73,11 +67,11 @@ static class World
 		return cache[(t, m)] = mi;
 	}
 
-	internal static bool Send(Component c, string m, object arg = null)
+	internal static void Send(Component c, string m, object arg = null)
 	{
-		if (!(c is MonoBehaviour mb) || c.destroyed) return false;
+		if (!(c is MonoBehaviour mb) || c.destroyed) return;
 		var mi = Find(c.GetType(), m);
-		if (mi == null) return false;
+		if (mi == null) return;
 		var ps = mi.GetParameters();
 		object[] a = null;
 		if (ps.Length == 1)
@@ -89,7 +83,6 @@ static class World
 		try { r = mi.Invoke(c, a); }
 		catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
 		if (r is IEnumerator en) mb.StartCoroutine(en);
-		return true;
 	}
 
 	internal static void Refresh(Component c)
@@ -147,7 +140,7 @@ static class World
 		c.destroyed = true;
 	}
 
-	internal static Object Clone(Object o, Vector3? p, Quaternion? q)
+	internal static Object Clone(Object o)
 	{
 		if (!Object.Alive(o)) throw new ArgumentException("The Object you want to instantiate is null.");
 		var src = o is Component c ? c.gameObject : o as GameObject;
@@ -162,15 +155,15 @@ static class World
 		foreach (var kv in new List<KeyValuePair<object, object>>(map))
 			if (kv.Key is Component && kv.Key.GetType().Assembly != typeof(Object).Assembly) CopyFields(kv.Key, kv.Value, map);
 		g.name = src.name + "(Clone)";
-		g.transform.lp = p ?? src.transform.position;
-		g.transform.lr = q ?? src.transform.rotation;
+		g.transform.lp = src.transform.position;
+		g.transform.lr = src.transform.rotation;
 		if (suspend == 0) RefreshTree(g);
 		return (Object)map[o];
 	}
 
 	static GameObject CopyGO(GameObject s, Transform parent, Dictionary<object, object> map)
 	{
-		var g = new GameObject(s.name, false) { layer = s.layer, tag = s.tag, self = s.self, hideFlags = s.hideFlags };
+		var g = new GameObject(s.name, false) { layer = s.layer, self = s.self, hideFlags = s.hideFlags };
 		map[s] = g;
 		foreach (var c in s.comps)
 		{
@@ -198,7 +191,7 @@ static class World
 	{
 		for (Type t = s.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+				if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && f.IsPublic)
 				{
 					object v = f.GetValue(s), c = CopyValue(v, map);
 					if (c != null || v == null) f.SetValue(d, c);
@@ -271,7 +264,6 @@ static class World
 		Phase("OnGUI");
 		Resume(true);
 		Input.EndFrame();
-		foreach (var x in timed.ToArray()) if (x.t <= Time.t + 1e-4) { timed.Remove(x); Object.Destroy(x.o); }
 		while (doomed.Count > 0)
 		{
 			var o = doomed[0];
@@ -319,16 +311,10 @@ static class World
 		if (!more)
 		{
 			c.Stop();
-			foreach (var p in routines.ToArray()) if (p.kind == 3 && p.child == c) Step(p);
 			return;
 		}
-		object y = c.e.Current;
 		c.frame = frame;
-		c.kind = 0;
-		if (y is WaitForSeconds w) { c.kind = 1; c.until = Time.t + w.s - 1e-4; }
-		else if (y is WaitForEndOfFrame) c.kind = 2;
-		else if (y is Coroutine k) { c.kind = 3; c.child = k; }
-		else if (y is IEnumerator n && (c.child = Start(c.owner, n)) != null) c.kind = 3;
+		c.eof = c.e.Current is WaitForEndOfFrame;
 	}
 
 	static void Resume(bool end)
@@ -336,8 +322,7 @@ static class World
 		foreach (var c in routines.ToArray())
 		{
 			if (c.done) continue;
-			bool next = c.frame < frame;
-			if (end ? c.kind == 2 : c.kind == 0 && next || c.kind == 1 && next && Time.t >= c.until || c.kind == 3 && c.child.done) Step(c);
+			if (end ? c.eof : !c.eof && c.frame < frame) Step(c);
 		}
 	}
 
@@ -350,7 +335,6 @@ static class World
 		}
 		objects.Clear();
 		doomed.Clear();
-		timed.Clear();
 		routines.Clear();
 		levels.Clear();
 		pending = null;

@@ -4,7 +4,6 @@ using UnityEngine;
 public class Moga_Controller
 {
 	public void onResume() { }
-	public void onPause() { }
 }
 
 public class Moga_ControllerManager : MonoBehaviour
@@ -37,12 +36,6 @@ public static class Moga_Input
 
 public static class PlayGameServices
 {
-	static void L(string m) => Debug.Log("PlayGameServices." + m);
 	public static bool isSignedIn() => Host.SignedIn;
-	public static void authenticate() => L("authenticate");
-	public static void showAchievements() => L("showAchievements");
-	public static void showLeaderboards() => L("showLeaderboards");
-	public static void showLeaderboard(string id) => L("showLeaderboard " + id);
-	public static void submitScore(string id, long score) => L("submitScore " + id + " " + score);
-	public static void unlockAchievement(string id, bool showsCompletionNotification = true) => L("unlockAchievement " + id);
+	public static void showLeaderboard(string id) => Debug.Log("PlayGameServices.showLeaderboard " + id);
 }

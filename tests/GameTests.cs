@@ -1,6 +1,7 @@
 using Drakkar;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 public class GameTests
 {
@@ -12,32 +13,10 @@ public class GameTests
 		return Game_SC.instance;
 	}
 	
-	// A touch released over a sprite (GUI units to pixels on the 1280x720 screen)
-	static void Tap(string gui, string sprite)
-	{
-		Vector3 p = D_DrakkarGUI.Table[gui].GetSprite(sprite).DrivenBy.Driver.localPosition * 72 + new Vector3(640, 360);
-		Host.Pointer(true, p.x, p.y);
-		Host.Run();
-		Host.Pointer(false, p.x, p.y);
-		Host.Run();
-	}
-	
-	static void Back()
-	{
-		Host.Key(KeyCode.Escape, true);
-		Host.Run();
-		Host.Key(KeyCode.Escape, false);
-		Host.Run();
-	}
+	static void Back() { Key(KeyCode.Escape); }
 	
 	// PS3: 6 down, 14 confirm
-	static void Pad(int button)
-	{
-		Host.Key("joystick button " + button, true);
-		Host.Run();
-		Host.Key("joystick button " + button, false);
-		Host.Run();
-	}
+	static void Pad(int button) { Key("joystick button " + button); }
 	
 	static bool Shown(string gui)
 	{
@@ -199,5 +178,37 @@ public class GameTests
 		Tap("SurvivalEnd_GUI", "Menu");
 		Host.Run(70);
 		Assert.Equal("Main Menu", Application.loadedLevelName);
+	}
+	
+	[Fact]
+	public void HudFollowsCombatComboKeyAndHealth()
+	{
+		Game_SC g = Level();
+		Host.Run(70);
+		Player.CombatNotifications = 1;
+		Host.Run();
+		Assert.True(Player.InCombat);
+		Assert.Equal("Combat", MusicManager.instance.audio.clip.name);
+		Player.CombatNotifications = 0;
+		Host.Run(160);
+		Assert.False(Player.InCombat);
+		Assert.Equal("CombatEnd", MusicManager.instance.audio.clip.name);
+		Host.Run(200);
+		Assert.Equal("Music", MusicManager.instance.audio.clip.name);
+		
+		g.TryCombo(Charlie_SC.instance._transform);
+		g.TryCombo(Charlie_SC.instance._transform);
+		Assert.Equal("x2", g.s_Combo.text);
+		Assert.Equal(2, Player.SaveGame.MaxCombo);
+		Assert.True(Achievements.achievements[(int)ACHIEVEMENTS.MAX_COMBO_1]);
+		Host.Run();
+		Assert.True(g.s_Combo.enable);
+		
+		Charlie_SC.instance.CurrentKey = "Red";
+		Charlie_SC.instance.Properties.CurrentEnergy = 50;
+		Host.Run(120);
+		Assert.True(g.s_Key.enable);
+		Assert.InRange(g.s_EnergyBar.scale.x, 0.45f, 0.55f);
+		Assert.False(g.s_Combo.enable);
 	}
 }

@@ -2,27 +2,12 @@ using System.IO;
 using Drakkar;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 public class MenuTests
 {
-	// A touch released over a sprite (GUI units to pixels on the 1280x720 screen)
-	static void Tap(string gui, string sprite)
-	{
-		Vector3 p = D_DrakkarGUI.Table[gui].GetSprite(sprite).DrivenBy.Driver.localPosition * 72 + new Vector3(640, 360);
-		Host.Pointer(true, p.x, p.y);
-		Host.Run();
-		Host.Pointer(false, p.x, p.y);
-		Host.Run();
-	}
-	
 	// PS3: 6 down, 14 confirm
-	static void Pad(int button)
-	{
-		Host.Key("joystick button " + button, true);
-		Host.Run();
-		Host.Key("joystick button " + button, false);
-		Host.Run();
-	}
+	static void Pad(int button) { Key("joystick button " + button); }
 	
 	static DrakkarGUI Gui(string name)
 	{
