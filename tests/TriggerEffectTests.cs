@@ -23,7 +23,9 @@ public class TriggerEffectTests
 		Add<Hazard_Activator>(leg.gameObject).Events = new[] { new HazardEvent { time = 0.1f, message = "Frozen" } };
 		FlyingPlatform_SC f = Levels.Platform(Vector3.zero, Vector3.up);
 		f.gameObject.SetActive(false); Add<CheckDeadActivation>(f.gameObject).CheckList = new[] { enemy };
+		GameObject[] foes = { enemy }; Add<EnemyPrefabs>(cs).Enemy_Prefabs = foes;
 		On(f.gameObject, cs, ps, box);
+		Assert.Same(foes, EnemyPrefabs.Prefabs);
 		p.sound.clip = AudioClip.Create("Slide", 5);
 		Host.Run(10);
 		Assert.True(leg.frozen && D_MainSpawner.spawn(ping).GetComponent<AudioSource>().isPlaying);
@@ -69,7 +71,8 @@ public class TriggerEffectTests
 		RagdollHelper r = Add<RagdollHelper>(body);
 		r.ImpactPoints = new[] { Add<Rigidbody>(body) };
 		r.Head = r.LeftArm = r.RightArm = r.LeftLeg = r.RightLeg = body.transform;
-		On(sun, blob, rig, body);
+		GameObject spin = Off("Spin"); Add<Animation>(spin).AddClip("Loop", 2); Add<RandomAnimStartPoint>(spin).Anim = "Loop";
+		On(sun, blob, rig, body, spin);
 		h.SendMessage("OnBecameVisible");
 		Assert.Equal(Color.gray, main.backgroundColor);
 		Assert.Equal(-1, Shader.GetGlobalVector("_dirL").y, 3);
@@ -79,6 +82,7 @@ public class TriggerEffectTests
 		Add<GUITrail>(trail).FlyTo(D_DrakkarGUI.MainGUI.GetSprite("CoinTarget"), 0.5f, BONUS_TYPE.COIN);
 		i.Show();
 		Host.Run(91);
+		Assert.NotEqual(0, spin.animation["Loop"].time);
 		Assert.True(i.cam.enabled && !main.enabled && !Game_SC.GameplayOn);
 		Assert.Equal(0, h.GetComponent<QuadMapper>().scale);
 		Assert.Equal(0.05f, blob.transform.position.y, 3);
