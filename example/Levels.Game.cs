@@ -48,8 +48,6 @@ public static partial class Levels
 		GameObject go = Obj("Game", Vector3.zero);
 		go.SetActive(false);
 		for(int i = 0; i < 4; i++) go.AddComponent<AudioSource>();
-		// the machine wakes first: a pad found at Game_SC's Awake sends "Joy_YES" at once
-		go.AddComponent<Game_SM>();
 		Game_SC gc = go.AddComponent<Game_SC>();
 		gc.Sounds = new GameSoundSet();
 		gc.Sounds.KeySetSound = Sound("KeySet");
@@ -64,6 +62,7 @@ public static partial class Levels
 		gc.NotifyScroll = Linear();
 		gc.SilverMedalCoins = 5;
 		gc.GoldMedalCoins = 10;
+		go.AddComponent<Game_SM>();
 		go.SetActive(true);
 		return gc;
 	}

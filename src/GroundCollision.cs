@@ -8,7 +8,7 @@ public class GroundCollision
 {
 	public float Offset = 0.1f;
 	public float Distance = 0.3f;
-	public int GroundLayers = (1 << 8) | (1 << 10) | (1 << 18);
+	public int GroundLayers = Weapon.dynamicsLayer | Weapon.floorLayer | Weapon.pushableLayer;
 	
 	public bool IsOnGround(Transform t)
 	{
@@ -17,6 +17,6 @@ public class GroundCollision
 	
 	public bool IsOnRealGround(Transform t)
 	{
-		return Physics.Raycast(t.position + Vector3.up * Offset, Vector3.down, Distance, 1 << 10);
+		return Physics.Raycast(t.position + Vector3.up * Offset, Vector3.down, Distance, Weapon.floorLayer);
 	}
 }

@@ -21,11 +21,10 @@ namespace Drakkar
 		void FixedUpdate()
 		{
 			Rigidbody rb = rigidbody;
-			float x = Motion.x * MoveVectorScale.x, z = Motion.z * MoveVectorScale.z;
-			float s = Mathf.Sin(yaw * Mathf.PI / 180f), c = Mathf.Cos(yaw * Mathf.PI / 180f);
+			Vector3 d = Quaternion.Euler(0f, yaw, 0f) * new Vector3(Motion.x * MoveVectorScale.x, 0f, Motion.z * MoveVectorScale.z);
 			Vector3 v = rb.velocity;
-			v.x = c * x + s * z;
-			v.z = c * z - s * x;
+			v.x = d.x;
+			v.z = d.z;
 			if(Motion.y != 0f) v.y = Motion.y * MoveVectorScale.y;
 			rb.velocity = v;
 		}
