@@ -58,7 +58,7 @@ public class Charlie_SC : State_Controller
 	
 	Vector3 checkPoint;
 	float checkYaw, beamTime;
-	bool jumpHeld;
+	bool jumpHeld, altHeld;
 	
 	protected override void SC_Awake()
 	{
@@ -243,6 +243,18 @@ public class Charlie_SC : State_Controller
 		}
 		if(DrakkarJoypad.GetTrapDrop()) Get_Msg("SetTrap", this);
 	}
+	
+	// Pad: a press of R1 picks the next filled weapon slot
+	public void HandleWeaponChange()
+	{
+		bool alt = DrakkarJoypad.JoyPad && DrakkarJoypad.AltWeapon(), down = alt && !altHeld;
+		altHeld = alt;
+		if(!down || !Player.HasWeapons()) return;
+		int i = (int)Weapons.CurrentWeaponType;
+		do i = (i + 1) % 3; while(Player.SaveGame.WeaponSlots[i] < 0);
+		Params.P1 = i;
+		Get_Msg("SetWeapon", this);
+	}
 	#endregion
 	
 	#region Input
@@ -268,8 +280,12 @@ public class Charlie_SC : State_Controller
 		return Mathf.Atan2(v.x, v.y) * Mathf.Rad2Deg + gameCameraTransform.eulerAngles.y;
 	}
 	
+	// None of these read input while the game is paused; the pad's jump then counts as held, so
+	// the press that resumes is no jump
 	public bool CTRL_Jump()
 	{
+		jumpHeld |= DrakkarTime.Pause;
+		if(DrakkarTime.Pause) return false;
 		if(!DrakkarJoypad.JoyPad) return DrakkarInput.ButtonDown(s_Jump, 1, 0);
 		bool j = DrakkarJoypad.GetJump(), down = j && !jumpHeld;
 		jumpHeld = j;
@@ -279,7 +295,7 @@ public class Charlie_SC : State_Controller
 	// Pad: the right stick aims and fires; touch: ShowAttackPad set it
 	public void CTRL_Attack()
 	{
-		if(!DrakkarJoypad.JoyPad) return;
+		if(!DrakkarJoypad.JoyPad || DrakkarTime.Pause) return;
 		Vector2 a = Vector2.zero;
 		DrakkarJoypad.GetAttack(ref a);
 		Attacking = a != Vector2.zero;
@@ -288,7 +304,7 @@ public class Charlie_SC : State_Controller
 	
 	public bool CTRL_Melee()
 	{
-		return DrakkarJoypad.Melee();
+		return !DrakkarTime.Pause && DrakkarJoypad.Melee();
 	}
 	#endregion
 }

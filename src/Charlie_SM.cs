@@ -1353,6 +1353,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
         sc.postHitInvulnerability = Mathf.Clamp01(sc.postHitInvulnerability - Time.deltaTime);
 
         sc.HandleTrapChange();
+        sc.HandleWeaponChange();
 
         // Selecting a ranged weapon hides the blade.
         if(sc.Weapons.CurrentWeaponType != WeaponType.CUT && sc.Weapons.currentCut.Active) sc.Weapons.currentCut.Show(false);

@@ -20,6 +20,8 @@ public class Confirm_SC : State_Controller
 	/// </summary>
 	internal static int alert = 0;  //1 Splash, 2 Alert
 	internal static bool visible = false;
+	// The frame of the last answer: the press that answered reaches no owner
+	internal static int answered = -1;
 	
 	internal AudioManager Audio;
 	internal GUIDriver Confirm = new GUIDriver();

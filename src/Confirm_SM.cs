@@ -80,6 +80,7 @@ public class Confirm_SM : StateMachine<Confirm_SC>
 				Charlie_SC.instance._audioM.PlaySound(Game_SC.instance.Sounds.GUIButton, 0);
 			Confirm_SC.parent.Get_Msg(Confirm_SC.Yes_MSG, sc);
 			Confirm_SC.visible = false;
+			Confirm_SC.answered = UnityEngine.Time.frameCount;
 			Confirm_SC.confirmGUI.Hide();
 			DrakkarInput.SetGUIDriver(null);
 		}
@@ -91,6 +92,7 @@ public class Confirm_SM : StateMachine<Confirm_SC>
 				// The owner receives the literal "NO", so it must not use "NO" as its own Yes_MSG.
 				Confirm_SC.parent.Get_Msg("NO", sc);
 				Confirm_SC.visible = false;
+				Confirm_SC.answered = UnityEngine.Time.frameCount;
 				Confirm_SC.confirmGUI.Hide();
 				DrakkarInput.SetGUIDriver(null);
 			}

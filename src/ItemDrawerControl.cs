@@ -9,7 +9,6 @@ public class ItemDrawerControl : MonoBehaviour
 	public string Message = "SetWeapon";
 	
 	internal int Selected;
-	internal bool HasBeenTouched;
 	internal bool CanBeOpened;
 	internal bool Open;
 	internal Sprite s_Drawer;
@@ -18,6 +17,17 @@ public class ItemDrawerControl : MonoBehaviour
 	
 	Sprite[] items;
 	
+	// A finger on the drawer or its items, worked out when read: Charlie reads it before this Update
+	internal bool HasBeenTouched
+	{
+		get
+		{
+			if(items == null || !Input.GetMouseButton(0)) return false;
+			foreach(Sprite s in items) if(DrakkarInput.IsInside(s)) return true;
+			return false;
+		}
+	}
+	
 	void Update()
 	{
 		if(s_Drawer == null) return;
@@ -25,12 +35,10 @@ public class ItemDrawerControl : MonoBehaviour
 		bool on = s_Drawer.DrivenBy.Tracker.Enable;
 		s_Drawer.SetEnableButton(on);
 		Open &= on && CanBeOpened;
-		HasBeenTouched = false;
 		for(int i = 0; i < 4; i++)
 		{
 			Sprite s = items[i];
 			if(i > 0) s.SetEnableButton(Open && ItemsPresent[i - 1]);
-			if(Input.GetMouseButton(0) && DrakkarInput.IsInside(s)) HasBeenTouched = true;
 			if(!DrakkarInput.Button(s)) continue;
 			if(i == 0 && CanBeOpened) Open = !Open;
 			else Pick(i == 0 ? Selected : i - 1);

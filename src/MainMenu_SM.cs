@@ -61,6 +61,9 @@ public class MainMenu_SM : StateMachine<MainMenu_SC>
 	{
 		sc.GUI_Setup();
 		Player.Load();
+		// Pads are found and lost here too, as in a level (Game_SC)
+		Moga_Input.RegisterMogaController();
+		DrakkarJoypad.StartCheckingForController(sc);
 		
 		// Back from a level to its list (NewLevel.GoToLevelSelect)
 		if(MainMenu_SC.menu == 1)
@@ -148,7 +151,7 @@ public class MainMenu_SM : StateMachine<MainMenu_SC>
 	// The element of d pressed by touch or pad this frame (back presses element back), else -1
 	int Pressed(GUIDriver d, int back)
 	{
-		if(Confirm_SC.visible || AchieView.Open) return -1;
+		if(Confirm_SC.visible || Confirm_SC.answered == Time.frameCount || AchieView.Open) return -1;
 		
 		if(DrakkarInput.NeedsGUIDriver())
 		{

@@ -281,4 +281,44 @@ public class CharlieTests
 		Host.Run(30);
 		Assert.Equal(S.IDLE, State());
 	}
+	
+	[Fact]
+	public void APadReachesNoMoveWhilePaused()
+	{
+		Boot(0);
+		DrakkarJoypad.JoyPad = true;
+		DrakkarJoypad.CurrentController = DrakkarJoypad.CONTROLLERS.PS3;
+		Program.Key("joystick button 3");
+		Program.Key("joystick button 15");
+		Assert.Equal(S.IDLE, State());
+		Program.Key("joystick button 14");
+		Assert.False(DrakkarTime.Pause);
+		Assert.Equal(S.IDLE, State());
+		Assert.Equal(0, save.Jumps);
+	}
+	
+	[Fact]
+	public void TappingTheDrawerFiresNothing()
+	{
+		Boot(-1, -1, 0);
+		save.EnergyInfo[0].Ammo = 3;
+		save.lastShootableType = WeaponType.ENERGY;
+		Tap(6.8f, 4.3f);
+		Assert.Equal(3, save.EnergyInfo[0].Ammo);
+	}
+	
+	[Fact]
+	public void PadR1PicksTheNextWeapon()
+	{
+		Boot(0, 0);
+		DrakkarJoypad.JoyPad = true;
+		DrakkarJoypad.CurrentController = DrakkarJoypad.CONTROLLERS.PS3;
+		Host.Key("joystick button 11", true);
+		Host.Run(3);
+		Assert.Equal(WeaponType.GUN, c.Weapons.CurrentWeaponType);
+		Host.Key("joystick button 11", false);
+		Host.Run(1);
+		Program.Key("joystick button 11");
+		Assert.Equal(WeaponType.CUT, c.Weapons.CurrentWeaponType);
+	}
 }

@@ -19,6 +19,7 @@ static class Fresh
 		D_DrakkarGUI.Table.Clear();
 		Sequencer.Sequences = null;
 		Confirm_SC.visible = false;
+		Confirm_SC.answered = -1;
 		AchieView.Open = false;
 		Resume_SC.visible = false;
 	}

@@ -9,6 +9,12 @@ public class MenuTests
 	// PS3: 6 down, 14 confirm
 	static void Pad(int button) { Key("joystick button " + button); }
 	
+	static void PS3()
+	{
+		DrakkarJoypad.JoyPad = true;
+		DrakkarJoypad.CurrentController = DrakkarJoypad.CONTROLLERS.PS3;
+	}
+	
 	static DrakkarGUI Gui(string name)
 	{
 		return (DrakkarGUI)D_DrakkarGUI.Table[name];
@@ -25,8 +31,7 @@ public class MenuTests
 		Fresh.World();
 		Host.Load(1);
 		Host.Run();
-		DrakkarJoypad.JoyPad = true;
-		DrakkarJoypad.CurrentController = DrakkarJoypad.CONTROLLERS.PS3;
+		PS3();
 		Pad(14);
 		Pad(14);
 		Pad(6);
@@ -213,5 +218,38 @@ public class MenuTests
 		Tap("Confirm_GUI", "Yes");
 		Assert.Equal(1, Player.SaveGame.LevelsUnlocked);
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelsUnlocked"));
+	}
+	
+	[Fact]
+	public void ADialogAnsweredByBackOrPadIsNotAskedAgain()
+	{
+		Fresh.World();
+		Host.Load(1);
+		Host.Run();
+		Tap("GUI_Menu", "Quit");
+		Key(KeyCode.Escape);
+		Assert.False(Confirm_SC.visible);
+		PS3();
+		Pad(14);
+		Pad(6);
+		Pad(6);
+		Pad(14);
+		Assert.True(Confirm_SC.visible);
+		Pad(14);
+		Assert.False(Confirm_SC.visible);
+	}
+	
+	[Fact]
+	public void TheMenuFindsAndLosesPads()
+	{
+		Fresh.World();
+		Host.Load(1);
+		Host.Run();
+		Host.Joysticks("NVIDIA Controller");
+		Host.Run(70);
+		Assert.Equal(DrakkarJoypad.CONTROLLERS.NVIDIA_SHIELD, DrakkarJoypad.CurrentController);
+		Host.Joysticks();
+		Host.Run(70);
+		Assert.False(DrakkarJoypad.JoyPad);
 	}
 }
