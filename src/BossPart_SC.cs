@@ -70,10 +70,10 @@ public class PuppetProperties
 			{
 				FireFX.Play(true);
 				FireSFX.Play();
-				// Fire effects stay on for 1 second after the last fire hit, counted down in
-				// HandleFire.
-				FireFXTime = 1.0f;
 			}
+			// Fire effects stay on for 1 second after the last fire hit, counted down in
+			// HandleFire.
+			FireFXTime = 1.0f;
 			break;
 		}
 	}

@@ -31,7 +31,7 @@ public class FlyingPlatform_SM : StateMachine<FlyingPlatform_SC>
 		Set_State_Event(SM_STATE_EVENT.ENTER, Still_StateEnter);
 
 		// Only STILL listens for "on"; a moving platform ignores it.
-		Register_State_Msg("on", ()=>	Change_State((byte)STATES.TO_END));		//Manda la orden de ir al final
+		Register_State_Msg("on", ()=>	Change_State(sc.prev_state == (byte)STATES.TO_END ? (byte)STATES.TO_START : (byte)STATES.TO_END));		//Manda la orden de ir al otro extremo
 		#endregion
 		
 		#region TO_END State

@@ -76,12 +76,12 @@ public class MusicManager : MonoBehaviour
 	
 	void FadeInMusic(float t)
 	{
-		Audio.SetVolume(0, Music.Volume * t);
+		Audio.SetVolume(0, (UseAlternate? AlternateMusic.Volume: Music.Volume) * t);
 	}
 	
 	void FadeOutMusic(float t)
 	{
-		Audio.SetVolume(0, Music.Volume *(1-t));
+		Audio.SetVolume(0, (UseAlternate? AlternateMusic.Volume: Music.Volume) *(1-t));
 	}
 
 }

@@ -36,6 +36,22 @@ public class AudioPadConsoleTests
 	}
 
 	[Fact]
+	public void AlternateThemeFadesAtItsOwnVolume()
+	{
+		Fresh.World();
+		MusicManager m = Levels.Music();
+		AudioSource a = m.GetComponent<AudioSource>();
+		m.UseAlternate = true;
+		m.AlternateMusic.Volume = 0.5f;
+		MusicManager.EndCombat();
+		Host.Run(240);
+		Assert.Equal(0.5f, a.volume);
+		MusicManager.FadeMusic();
+		Host.Run(24);
+		Assert.InRange(a.volume, 0.2f, 0.3f);
+	}
+
+	[Fact]
 	public void PadsAreFoundAndLostWithThePanel()
 	{
 		Fresh.World();

@@ -88,4 +88,13 @@ public class BossDamageTests
 		On(go); go.SendMessage("OnTriggerEnter", player.collider);
 		Assert.False(go.activeSelf);
 	}
+	
+	[Fact]
+	public void SteadyFireKeepsTheFireEffectOn()
+	{
+		Fresh.World();
+		GameObject f = Off("Fire");
+		PuppetProperties p = new PuppetProperties { FireFX = Add<ParticleSystem>(f), FireSFX = Add<AudioSource>(f) };
+		for(int i = 0; i < 90; i++) { p.HitVFX(D.FIRE); Host.Run(); p.HandleFire(); Assert.True(p.FireFX.isPlaying); }
+	}
 }

@@ -168,4 +168,20 @@ public class SwitchPlatformTests
 		Host.Run(40);
 		Assert.Equal(Vector3.zero, p._rigidbody.velocity);
 	}
+
+	[Fact]
+	public void OncePlatformGoesBackFromEndOnTheNextOn()
+	{
+		Fresh.World();
+		FlyingPlatform_SC p = Levels.Platform(Vector3.zero, Vector3.up * 4);
+		p.Once = true;
+		Host.Run(2);
+		p.Get_Msg("on", null);
+		Host.Run(130);
+		p.Get_Msg("on", null);
+		Host.Run(1);
+		Assert.InRange(p.transform.position.y, 3.9f, 4f);
+		Host.Run(130);
+		Assert.Equal(0f, p.transform.position.y, 3);
+	}
 }
