@@ -25,6 +25,7 @@ public class Camera_SM : StateMachine<Camera_SC>
 	Transform cam, custom, goal;
 	Vector3 from;
 	float blend;
+	byte layout;
 	
 	void Awake()
 	{
@@ -75,6 +76,8 @@ public class Camera_SM : StateMachine<Camera_SC>
 		Vector3 d = ((Transform)sc.Params.O1).position - Charlie_SC.instance._transform.position;
 		d.y = 0;
 		Quaternion a = sc.Config.Dolly.localRotation, b = Quaternion.LookRotation(d);
+		// the layout it is entered from; a mode saved inside a pivot is the pivot itself
+		if(sc.LastMode != (byte)STATES.PIVOT_CAMERA) layout = sc.LastMode;
 		Change_State((byte)STATES.PIVOT_CAMERA);
 		// turned once, over the transition; the trigger's exit turns it back
 		Tweener.LerpCall(sc,(t)=>{sc.Config.Dolly.localRotation = Quaternion.Slerp(a,b,t);},null,sc.Config.CinematicTransitionTime);
@@ -93,7 +96,7 @@ public class Camera_SM : StateMachine<Camera_SC>
 	void Follow_StateUpdate()
 	{
 		// the pivot keeps the layout it was entered from
-		Move(Charlie_SC.instance._transform.position,sc.current_state == (byte)STATES.PIVOT_CAMERA ? sc.LastMode : sc.current_state);
+		Move(Charlie_SC.instance._transform.position,sc.current_state == (byte)STATES.PIVOT_CAMERA ? layout : sc.current_state);
 	}
 	
 	void Custom_StateUpdate()

@@ -1029,6 +1029,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
     void JAttack_A_StateEnter()
     {
+        sc._rootMove.Motion = Vector3.zero;
         Player.Notify_JumpAttack();
 
         sc.EndAttackState();
@@ -1071,6 +1072,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
     void JAttack_C_StateEnter()
     {
+        sc._rootMove.Motion = Vector3.zero;
         sc._gameObject.layer = 9;
 
         sc._animation.Play("Att6_C");
@@ -1079,6 +1081,8 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
     void Hit_StateEnter()
     {
+        // The states that read no input give no motion; the jump states carry theirs.
+        sc._rootMove.Motion = Vector3.zero;
         sc.EndAttackState();
         if(sc.Weapons.currentCut) sc.Weapons.currentCut.TurnOnOff(false);
 
@@ -1099,6 +1103,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
     void Knocked_StateEnter()
     {
+        sc._rootMove.Motion = Vector3.zero;
         sc.EndAttackState();
         sc.currentCombo = 0;
 
@@ -1196,6 +1201,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
     void DeadFall_StateEnter()
     {
+        sc._rootMove.Motion = Vector3.zero;
         Player.Notify_Fall();
 
         sc.EndAttackState();
@@ -1233,6 +1239,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
     void ActivateObject_StateEnter()
     {
+        sc._rootMove.Motion = Vector3.zero;
         sc.EndAttackState();
 
         // CurrentActivator must be set. The only entry shown here is from ExternalUpdate, which

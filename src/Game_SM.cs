@@ -60,7 +60,7 @@ public class Game_SM : StateMachine<Game_SC>
 		Set_State_Event(SM_STATE_EVENT.UPDATE,Playing_StateUpdate);
 		// Paused at the next frame: the application's resume (answered only while PLAYING) comes
 		// first and restores the audio
-		Register_State_Msg("pause",()=>{ Set_Timer_ChangeState(0,(byte)GAMEPLAY_STATE.PAUSING); });
+		Register_State_Msg("pause",()=>{ if(Game_SC.GameplayOn) Set_Timer_ChangeState(0,(byte)GAMEPLAY_STATE.PAUSING); });
 		
 		// PAUSING
 		Edit_State((byte)GAMEPLAY_STATE.PAUSING);
@@ -134,7 +134,8 @@ public class Game_SM : StateMachine<Game_SC>
 		sc.HandleCharliePossessesKey();
 		sc.HandleCombatNotification();
 		Game_SC.sIll_Pulse = Mathf.PingPong(Time.time,1f);
-		sc.HandlePause();
+		// No pause while gameplay is off (the level end, a lost pad), here and by "pause"
+		if(Game_SC.GameplayOn) sc.HandlePause();
 	}
 	
 	void Pausing_StateEnter()
@@ -237,7 +238,10 @@ public class Game_SM : StateMachine<Game_SC>
 	
 	static void Arm(WeaponInfo info, int ammo, WeaponType type, int i)
 	{
-		Player.SaveGame.WeaponSlots[(int)type] = i;
+		SaveGameData s = Player.SaveGame;
+		s.WeaponSlots[(int)type] = i;
+		// A ranged weapon is the ranged type while the remembered one's slot is empty
+		if(type != WeaponType.CUT && s.WeaponSlots[(int)s.lastShootableType] < 0) s.lastShootableType = type;
 		Own(info,ammo,Charlie_SC.instance.WeaponGUIControl,(int)type,Player.WeaponsNumber());
 	}
 	

@@ -21,6 +21,8 @@ public class PivotCameraTrigger : DrakkarTrigger
 		
 	public override void TriggerExit(Collider Coll)
 	{
+		// The turn still under way stops first (Camera_SM.MSG_Pivot)
+		Camera_SC.instance.StopAllCoroutines();
 		Camera_SC.instance.Config.Dolly.localRotation =  Quaternion.identity;
 	}
 	

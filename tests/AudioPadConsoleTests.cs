@@ -185,4 +185,15 @@ public class AudioPadConsoleTests
 		Host.Run(70);
 		Assert.False(P.JoyPad || P.Pro_Controller);
 	}
+	
+	[Fact]
+	public void OneShotsReuseABusySourcePastASmallNumber()
+	{
+		Fresh.World();
+		GameObject go = new GameObject("Part");
+		AudioManager m = new AudioManager(go);
+		SoundFX s = Levels.Sound("Hit");
+		for(int i = 0; i < 60; i++) { m.AddSound(s); Host.Run(); }
+		Assert.InRange(go.GetComponents<AudioSource>().Length, 2, 8);
+	}
 }

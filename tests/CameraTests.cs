@@ -26,6 +26,21 @@ public class CameraTests
 		Assert.Equal(s, (Camera_SM.STATES)cam.current_state);
 	}
 	
+	// The level with a pivot trigger entered from the Backward layout
+	static GameObject Pivot()
+	{
+		Rig();
+		GameObject t = Levels.Obj("PivotTrigger", Vector3.zero);
+		t.SetActive(false);
+		Levels.Obj("Pivot", new Vector3(10, 3, 10), t.transform);
+		t.AddComponent<PivotCameraTrigger>();
+		t.SetActive(true);
+		charlie.Get_Msg("CamB", null);
+		Host.Run();
+		t.SendMessage("OnTriggerEnter", charlie.collider);
+		return t;
+	}
+	
 	[Fact]
 	public void FollowsCharlieNormalThenVertical()
 	{
@@ -72,15 +87,7 @@ public class CameraTests
 	[Fact]
 	public void PivotTurnsAndResetsTheDollyAndTemporaryModesAreNotSaved()
 	{
-		Rig();
-		GameObject t = Levels.Obj("PivotTrigger", Vector3.zero);
-		t.SetActive(false);
-		Levels.Obj("Pivot", new Vector3(10, 3, 10), t.transform);
-		t.AddComponent<PivotCameraTrigger>();
-		t.SetActive(true);
-		charlie.Get_Msg("CamB", null);
-		Host.Run();
-		t.SendMessage("OnTriggerEnter", charlie.collider);
+		GameObject t = Pivot();
 		Host.Run(70);
 		In(Camera_SM.STATES.PIVOT_CAMERA);
 		Assert.Equal(45, cam.Config.Dolly.eulerAngles.y, 1);
@@ -99,5 +106,18 @@ public class CameraTests
 		}
 		cam.Get_Msg("LastMode", null);
 		In(Camera_SM.STATES.PIVOT_CAMERA);
+	}
+	
+	[Fact]
+	public void APivotLeftEarlyStaysTurnedBackAndASecondKeepsTheLayout()
+	{
+		GameObject t = Pivot();
+		Host.Run(5);
+		t.SendMessage("OnTriggerExit", charlie.collider);
+		Host.Run(60);
+		Assert.Equal(Quaternion.identity, cam.Config.Dolly.localRotation);
+		t.SendMessage("OnTriggerEnter", charlie.collider);
+		Host.Run(120);
+		Near(cam.maincamera.transform.localPosition, cam.Config.PlayDolly + Vector3.back * cam.Config.BackwardOffset);
 	}
 }

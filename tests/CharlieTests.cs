@@ -321,4 +321,26 @@ public class CharlieTests
 		Program.Key("joystick button 11");
 		Assert.Equal(WeaponType.CUT, c.Weapons.CurrentWeaponType);
 	}
+	
+	[Fact]
+	public void StatesThatReadNoInputGiveNoMotion()
+	{
+		Boot();
+		Touch(true, -3.5f, -2.5f);
+		Host.Run(20);
+		Vector3 p = c._transform.position;
+		Msg("DieFall");
+		Touch(false, 0, 0);
+		Host.Run(60);
+		Assert.Equal(p.x, c._transform.position.x, 3);
+		Host.Run(80);
+		Assert.Equal(Vector3.zero, c._transform.position);
+		Touch(true, -3.5f, -2.5f);
+		Host.Run(20);
+		p = c._transform.position;
+		new Damage { BaseDamage = 20 }.SendHit(c, null, c._transform);
+		Host.Run(10);
+		Assert.Equal(S.HIT, State());
+		Assert.Equal(p, c._transform.position);
+	}
 }

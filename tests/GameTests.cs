@@ -211,4 +211,19 @@ public class GameTests
 		Assert.InRange(g.s_EnergyBar.scale.x, 0.45f, 0.55f);
 		Assert.False(g.s_Combo.enable);
 	}
+	
+	[Fact]
+	public void ALoneEnergyWeaponIsUsedAndPickedFromTheDrawer()
+	{
+		Game_SC g = Level();
+		g.Get_Msg("Add_Shock", null);
+		int ammo = Player.SaveGame.EnergyInfo[0].Ammo;
+		Host.Pointer(true, 640, 684);
+		Host.Run(2);
+		Host.Pointer(false, 640, 684);
+		Host.Run(1);
+		Assert.Equal(ammo - 1, Player.SaveGame.EnergyInfo[0].Ammo);
+		Tap("MainGUI", "WeaponDrawer");
+		Assert.Equal(WeaponType.ENERGY, Charlie_SC.instance.Weapons.CurrentWeaponType);
+	}
 }

@@ -252,4 +252,30 @@ public class MenuTests
 		Host.Run(70);
 		Assert.False(DrakkarJoypad.JoyPad);
 	}
+	
+	[Fact]
+	public void BackOnTheLevelEndDoesNotPause()
+	{
+		Fresh.World();
+		Host.Load("Level1");
+		Host.Run();
+		Exit();
+		Key(KeyCode.Escape);
+		GameObject.Find("Game").SendMessage("OnApplicationPause", true);
+		Host.Run();
+		Assert.False(DrakkarTime.Pause);
+		Assert.False(Gui("GUI_Pause").gameObject.activeSelf);
+	}
+	
+	[Fact]
+	public void ALevelWhosePoolHasNoSubPoolIsLeft()
+	{
+		Fresh.World();
+		Host.Load("Level1");
+		Host.Run();
+		Levels.Obj("Pool", Vector3.zero).AddComponent<D_MainSpawner>();
+		NewLevel.GoToMainMenu();
+		Host.Run(80);
+		Assert.Equal("Main Menu", Application.loadedLevelName);
+	}
 }

@@ -6,6 +6,8 @@ namespace Drakkar
 	// One AudioSource a channel: those the object has, then new ones
 	public class AudioManager
 	{
+		// Sources a manager grows to for one-shots; past it, all busy, the last one is cut short
+		const int MAX_SOURCES = 8;
 		static float[] typeVolume = { 1f, 1f, 1f };
 		static List<AudioManager> all = new List<AudioManager>();
 		
@@ -42,6 +44,7 @@ namespace Drakkar
 		public void AddSound(SoundFX s)
 		{
 			int i = src.FindIndex((a) => !a.isPlaying);
+			if(i < 0 && src.Count >= MAX_SOURCES) i = src.Count - 1;
 			if(i < 0)
 			{
 				i = src.Count;

@@ -14,6 +14,8 @@ namespace Drakkar
 		{
 			instance = this;
 			SubSpawner = System.Array.FindAll(GetComponentsInChildren<D_SubSpawner>(), (s) => s != this);
+			// A pool with no sub-pool still has a first slot, empty (NewLevel reads it)
+			if(SubSpawner.Length == 0) SubSpawner = new D_SubSpawner[1];
 		}
 		
 		public static GameObject spawn(GameObject p, Transform at = null)
