@@ -76,12 +76,12 @@ public class MusicManager : MonoBehaviour
 	
 	void FadeInMusic(float t)
 	{
-		Audio.SetVolume(0, (UseAlternate? AlternateMusic.Volume: Music.Volume) * t);
+		SetMusicVolume(t);
 	}
 	
 	void FadeOutMusic(float t)
 	{
-		Audio.SetVolume(0, (UseAlternate? AlternateMusic.Volume: Music.Volume) *(1-t));
+		SetMusicVolume(1-t);
 	}
 
 }
