@@ -23,6 +23,12 @@ public class Confirm_SC : State_Controller
 	// The frame of the last answer: the press that answered reaches no owner
 	internal static int answered = -1;
 	
+	// Open, or answered this frame: the owner reads no input
+	internal static bool Busy
+	{
+		get { return visible || answered == UnityEngine.Time.frameCount; }
+	}
+	
 	internal AudioManager Audio;
 	internal GUIDriver Confirm = new GUIDriver();
 	

@@ -188,7 +188,7 @@ public class Game_SM : StateMachine<Game_SC>
 	// The element of d pressed by touch or pad this frame, else -1
 	int Pressed(GUIDriver d)
 	{
-		if(Confirm_SC.visible || Confirm_SC.answered == Time.frameCount || AchieView.Open) return -1;
+		if(Confirm_SC.Busy || AchieView.Open) return -1;
 		
 		if(DrakkarInput.NeedsGUIDriver())
 		{

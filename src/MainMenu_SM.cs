@@ -151,7 +151,7 @@ public class MainMenu_SM : StateMachine<MainMenu_SC>
 	// The element of d pressed by touch or pad this frame (back presses element back), else -1
 	int Pressed(GUIDriver d, int back)
 	{
-		if(Confirm_SC.visible || Confirm_SC.answered == Time.frameCount || AchieView.Open) return -1;
+		if(Confirm_SC.Busy || AchieView.Open) return -1;
 		
 		if(DrakkarInput.NeedsGUIDriver())
 		{
