@@ -71,9 +71,11 @@ public static void Hide()
 	if(!Debug.isDebugBuild)
 			return;
 	
-	// Clearing instance lets the next Show or Expose build a new console.
+	// Clearing instance and holder lets the next Show or Expose build a new console, even in this
+	// frame.
 	instance = null;
 	GameObject.Destroy(go_console);
+	go_console = null;
 }
 
 /// <summary>

@@ -32,10 +32,10 @@ public static CONTROLLERS CurrentController;
 
 
 /// <summary>
-/// Shared edge latch for GetUp, GetDown, GetLeft and GetRight: -1 or 1 while a direction is held
-/// past 0.7, 0 once it is released.
+/// Edge latches, vertical for GetUp and GetDown, horizontal for GetLeft and GetRight: -1 or 1
+/// while a direction is held past 0.7, 0 once it is released.
 /// </summary>
-static float navigationSnap;
+static float navigationSnap, navigationSnapH;
 
 
 /// <summary>
@@ -53,7 +53,7 @@ private void ExposeValues()
 		DrakkarConsole.Expose("axis 2:", Input.GetAxis("Vertical").ToString());
 		DrakkarConsole.Expose("axis 3:", Input.GetAxis("iOS_AttH").ToString());
 		DrakkarConsole.Expose("axis 4:", Input.GetAxis("iOS_AttV").ToString());
-		DrakkarConsole.Expose("axis 5:", Input.GetAxis("iOS_AttV").ToString());
+		DrakkarConsole.Expose("axis 5:", Input.GetAxis("Axis5").ToString());
 		DrakkarConsole.Expose("axis 6:", Input.GetAxis("Axis6").ToString());
 		DrakkarConsole.Expose("axis 7:", Input.GetAxis("Axis7").ToString());
 		DrakkarConsole.Expose("axis 8:", Input.GetAxis("Axis8").ToString());
@@ -253,8 +253,6 @@ public static bool GetDown()
         	break;
 	    }
 	
-	// A positive latch set by GetRight also blocks GetDown until the horizontal value drops below
-	// 0.7.
 	if(navigationSnap>0)
 	{
 	navigationSnap = (down<.7f)?0:1;
@@ -299,13 +297,13 @@ public static bool GetLeft()
         	break;
 	    }
 	    
-	    if(navigationSnap<0)
+	    if(navigationSnapH<0)
 	    {
-	    navigationSnap = (left>-.7f)?0:-1;
+	    navigationSnapH = (left>-.7f)?0:-1;
 	    }else
 	    if(left<-.7f)
 	    {
-	    navigationSnap = -1;
+	    navigationSnapH = -1;
 	    return(true);
 	    }
 	    
@@ -342,13 +340,13 @@ public static bool GetRight()
         	break;
 	    }
 	    
-	    if(navigationSnap>0)
+	    if(navigationSnapH>0)
 	    {
-	    navigationSnap = (right<.7f)?0:1;
+	    navigationSnapH = (right<.7f)?0:1;
 	    }else
 	    if(right>.7f)
 	    {
-	    navigationSnap = 1;
+	    navigationSnapH = 1;
 	    return(true);
 	    }
 	    

@@ -45,7 +45,7 @@ public class FogManager : MonoBehaviour {
 			Shader.SetGlobalFloat("_fmult", scale);
 			Shader.SetGlobalFloat("_SH9", SH9);
 			
-			RenderSettings.ambientLight = fogToAmbient;
+			RenderSettings.ambientLight = fog * fogToAmbient;
 			
 			if(Camera_SC.instance) Camera_SC.instance.maincamera.backgroundColor = fog;
 		}

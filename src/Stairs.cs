@@ -3,16 +3,15 @@ using UnityEngine;
 public class Stairs : MonoBehaviour
 {
 	/// <summary>
-	/// Parameterless trigger callbacks react to any collider entering or leaving, not only the
-	/// player.
+	/// Only the player's own collider sets or clears the stairs flag.
 	/// </summary>
-	void OnTriggerEnter()
+	void OnTriggerEnter(Collider c)
 	{		
-		Charlie_SC.instance.OnStairs = true;
+		if(c.gameObject == Charlie_SC.instance._gameObject) Charlie_SC.instance.OnStairs = true;
 	}
 	
-	void OnTriggerExit()
+	void OnTriggerExit(Collider c)
 	{		
-		Charlie_SC.instance.OnStairs = false;
+		if(c.gameObject == Charlie_SC.instance._gameObject) Charlie_SC.instance.OnStairs = false;
 	}
 }

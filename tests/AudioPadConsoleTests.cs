@@ -135,12 +135,13 @@ public class AudioPadConsoleTests
 		Assert.False(P.GetUp());
 		Host.Axis("Vertical", -0.9f);
 		Assert.True(P.GetUp());
+		Assert.False(P.GetLeft());
+		Assert.False(P.GetUp());
 		Host.Axis("Vertical", 0);
 		Host.Axis("Horizontal", 0.9f);
-		Assert.False(P.GetUp());
 		Assert.True(P.GetRight());
-		Host.Axis("Vertical", 0.9f);
 		Assert.False(P.GetDown());
+		Assert.False(P.GetRight());
 	}
 
 	[Fact]

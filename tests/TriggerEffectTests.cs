@@ -31,6 +31,8 @@ public class TriggerEffectTests
 		Assert.True(leg.frozen && D_MainSpawner.spawn(ping).GetComponent<AudioSource>().isPlaying);
 		Send(cs, "OnTriggerEnter");
 		Assert.True(c.OnStairs && D_MainSpawner.instance.pools[fx][0].activeSelf);
+		cs.SendMessage("OnTriggerExit", Add<BoxCollider>(enemy));
+		Assert.True(c.OnStairs);
 		Assert.Equal(S.CUSTOM_CAMERA, (S)cam.current_state);
 		Send(ps, "OnTriggerEnter"); Send(box, "OnCollisionEnter");
 		Assert.Equal(S.PIVOT_CAMERA, (S)cam.current_state);
