@@ -139,9 +139,12 @@ public class AudioPadConsoleTests
 		Assert.False(P.GetUp());
 		Host.Axis("Vertical", 0);
 		Host.Axis("Horizontal", 0.9f);
+		Assert.False(P.GetUp());
 		Assert.True(P.GetRight());
 		Assert.False(P.GetDown());
 		Assert.False(P.GetRight());
+		Host.Axis("Vertical", 0.9f);
+		Assert.True(P.GetDown());
 	}
 
 	[Fact]
