@@ -32,32 +32,32 @@ public class Activator_SM : StateMachine<Activator_SC>
 		});
 		
 		// SLEEP
-		Set_Event(SM_MACHINE_EVENT.FIRST_BOOT,FirstBoot);
+		Set_Event(SM_MACHINE_EVENT.INITIALIZE,FirstBoot);
 		Edit_State((byte)STATES.SLEEP);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,Sleep_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,Sleep_StateEnter);
 		Register_State_Msg("on",Activate);
 		
 		// ACTIVATE
 		Edit_State((byte)STATES.ACTIVATE);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,Activate_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,Activate_StateEnter);
 		Register_State_Msg("off",Deactivate);
 		
 		// DEACTIVATE
 		Edit_State((byte)STATES.DEACTIVATE);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,Deactivate_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,Deactivate_StateEnter);
 		Register_State_Msg("on",Activate); // activate during deacivation
 		
 		// MOVE_TO_CINEMATIC
 		Edit_State((byte)STATES.MOVE_TO_CINEMATIC);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,MoveToCinematic_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,MoveToCinematic_StateEnter);
 		
 		// CINEMATIC_ACTIVATE
 		Edit_State((byte)STATES.CINEMATIC_ACTIVATE);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,CinematicActivate_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,CinematicActivate_StateEnter);
 		
 		// CINEMATIC_RETURN
 		Edit_State((byte)STATES.CINEMATIC_RETURN);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,CinematicReturn_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,CinematicReturn_StateEnter);
 	}
 	
 	void MSG_Hit()

@@ -19,8 +19,8 @@ public class BossPart_SM : StateMachine<BossPart_SC>
 	
 	protected override void Setup_States ()
 	{
-		Set_Event(SM_MACHINE_EVENT.FIRST_BOOT,FirstBoot);
-		Set_Event(SM_MACHINE_EVENT.PUPPET_EXTERNAL_UPDATE,ExternalUpdate);
+		Set_Event(SM_MACHINE_EVENT.INITIALIZE,FirstBoot);
+		Set_Event(SM_MACHINE_EVENT.UPDATE_EXTERNAL,ExternalUpdate);
 		
 		Register_Msg("hit",MSG_Hit);
 		Register_Msg("Frozen",()=>

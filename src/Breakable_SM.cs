@@ -19,11 +19,11 @@ public class Breakable_SM : StateMachine<Breakable_SC>
 	
 	protected override void Setup_States()
 	{
-		Set_Event(SM_MACHINE_EVENT.FIRST_BOOT,()=>
+		Set_Event(SM_MACHINE_EVENT.INITIALIZE,()=>
 		{
 			sc.Properties.ResetEnergy();
 		});
-		Set_Event(SM_MACHINE_EVENT.PUPPET_EXTERNAL_UPDATE,ExternalUpdate);
+		Set_Event(SM_MACHINE_EVENT.UPDATE_EXTERNAL,ExternalUpdate);
 		
 		Register_Msg("hit",MSG_Hit);
 	}

@@ -32,14 +32,14 @@ public class Confirm_SM : StateMachine<Confirm_SC>
 		#region INIT State
 		Edit_State((byte)STATES.INIT); //Accede a los ajustes del estado
 
-		Set_State_Event(SM_STATE_EVENT.ENTER, Init_StateEnter);  //Función que se ejecuta al entrar/cambiar a este estado
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER, Init_StateEnter);  //Función que se ejecuta al entrar/cambiar a este estado
 		#endregion
 
 		#region SHOW State
 		Edit_State((byte)STATES.SHOW); //Accede a los ajustes del estado
 
-		Set_State_Event(SM_STATE_EVENT.ENTER, Show_StateEnter); //Función que se ejecuta al entrar/cambiar a este estado
-		Set_State_Event(SM_STATE_EVENT.UPDATE, Show_StateUpdate); //Función que se ejecuta cada frame
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER, Show_StateEnter); //Función que se ejecuta al entrar/cambiar a este estado
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE, Show_StateUpdate); //Función que se ejecuta cada frame
 		#endregion
 	}
 

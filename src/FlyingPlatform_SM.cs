@@ -28,7 +28,7 @@ public class FlyingPlatform_SM : StateMachine<FlyingPlatform_SC>
 		
 		#region STILL State
 		Edit_State((byte)STATES.STILL); //Accede a los ajustes del estado
-		Set_State_Event(SM_STATE_EVENT.ENTER, Still_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER, Still_StateEnter);
 
 		// Only STILL listens for "on"; a moving platform ignores it.
 		Register_State_Msg("on", ()=>	Change_State(sc.prev_state == (byte)STATES.TO_END ? (byte)STATES.TO_START : (byte)STATES.TO_END));		//Manda la orden de ir al otro extremo
@@ -37,15 +37,15 @@ public class FlyingPlatform_SM : StateMachine<FlyingPlatform_SC>
 		#region TO_END State
 		Edit_State((byte)STATES.TO_END); //Accede a los ajustes del estado
 
-		Set_State_Event(SM_STATE_EVENT.ENTER, To_End_StateEnter);
-		Set_State_Event(SM_STATE_EVENT.UPDATE, To_End_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER, To_End_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE, To_End_StateUpdate);
 		#endregion
 		
 		#region TO_START State
 		Edit_State((byte)STATES.TO_START); //Accede a los ajustes del estado
 
-		Set_State_Event(SM_STATE_EVENT.ENTER, To_Start_StateEnter);
-		Set_State_Event(SM_STATE_EVENT.UPDATE, To_Start_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER, To_Start_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE, To_Start_StateUpdate);
 		#endregion
 	}
 	

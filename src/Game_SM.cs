@@ -22,7 +22,7 @@ public class Game_SM : StateMachine<Game_SC>
 	
 	protected override void Setup_States()
 	{
-		Set_Event(SM_MACHINE_EVENT.FIRST_BOOT,FirstBoot);
+		Set_Event(SM_MACHINE_EVENT.INITIALIZE,FirstBoot);
 		
 		Register_Msg("Coin++",()=>
 		{
@@ -57,15 +57,15 @@ public class Game_SM : StateMachine<Game_SC>
 		
 		// PLAYING
 		Edit_State((byte)GAMEPLAY_STATE.PLAYING);
-		Set_State_Event(SM_STATE_EVENT.UPDATE,Playing_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,Playing_StateUpdate);
 		// Paused at the next frame: the application's resume (answered only while PLAYING) comes
 		// first and restores the audio
 		Register_State_Msg("pause",()=>{ if(Game_SC.GameplayOn) Set_Timer_ChangeState(0,(byte)GAMEPLAY_STATE.PAUSING); });
 		
 		// PAUSING
 		Edit_State((byte)GAMEPLAY_STATE.PAUSING);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,Pausing_StateEnter);
-		Set_State_Event(SM_STATE_EVENT.UPDATE,Pausing_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,Pausing_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,Pausing_StateUpdate);
 		Set_State_Event(SM_STATE_EVENT.ON_EXIT,Unpause);
 		Register_State_Msg("CloseAchievements",()=>{ sc.g_Pause.Show(); });
 		Register_State_Msg("Menu_YES",()=>
@@ -76,12 +76,12 @@ public class Game_SM : StateMachine<Game_SC>
 		
 		// SURVIVAL_END
 		Edit_State((byte)GAMEPLAY_STATE.SURVIVAL_END);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,()=>
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,()=>
 		{
 			Game_SC.GameplayOn = false;
 			sc.SurvivalResume.gui.Show();
 		});
-		Set_State_Event(SM_STATE_EVENT.UPDATE,SurvivalEnd_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,SurvivalEnd_StateUpdate);
 	}
 	
 	void FirstBoot()

@@ -20,7 +20,7 @@ public class MainMenu_SM : StateMachine<MainMenu_SC>
 	
 	protected override void Setup_States()
 	{
-		Set_Event(SM_MACHINE_EVENT.FIRST_BOOT,FirstBoot);
+		Set_Event(SM_MACHINE_EVENT.INITIALIZE,FirstBoot);
 		Register_Msg("QUIT",()=>
 		{
 			Application.Quit();
@@ -33,27 +33,27 @@ public class MainMenu_SM : StateMachine<MainMenu_SC>
 		
 		// MAIN
 		Edit_State((byte)STATES.MAIN);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,()=>{ Open("GUI_Menu"); });
-		Set_State_Event(SM_STATE_EVENT.UPDATE,Main_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,()=>{ Open("GUI_Menu"); });
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,Main_StateUpdate);
 		Set_State_Event(SM_STATE_EVENT.ON_EXIT,()=>{ D_DrakkarGUI.Hide("GUI_Menu"); });
 		Register_State_Msg("CloseAchievements",()=>{ Open("GUI_Menu"); });
 		
 		// PLAY
 		Edit_State((byte)STATES.PLAY);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,()=>{ Open("GUI_Play"); });
-		Set_State_Event(SM_STATE_EVENT.UPDATE,Play_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,()=>{ Open("GUI_Play"); });
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,Play_StateUpdate);
 		Set_State_Event(SM_STATE_EVENT.ON_EXIT,()=>{ D_DrakkarGUI.Hide("GUI_Play"); });
 		
 		// LEVELS
 		Edit_State((byte)STATES.LEVELS);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,Levels_StateEnter);
-		Set_State_Event(SM_STATE_EVENT.UPDATE,Levels_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,Levels_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,Levels_StateUpdate);
 		Set_State_Event(SM_STATE_EVENT.ON_EXIT,()=>{ D_DrakkarGUI.Hide("GUI_Levels"); });
 		
 		// SURVIVAL
 		Edit_State((byte)STATES.SURVIVAL);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,()=>{ Open("GUI_Survival"); });
-		Set_State_Event(SM_STATE_EVENT.UPDATE,Survival_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,()=>{ Open("GUI_Survival"); });
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,Survival_StateUpdate);
 		Set_State_Event(SM_STATE_EVENT.ON_EXIT,()=>{ D_DrakkarGUI.Hide("GUI_Survival"); });
 	}
 	

@@ -16,8 +16,8 @@ public class Resume_SM : StateMachine<Resume_SC>
 	protected override void Setup_States()
 	{
 		Edit_State(StateID.Visible);
-		Set_State_Event(SM_STATE_EVENT.ENTER_STATE,Visible_StateEnter);
-		Set_State_Event(SM_STATE_EVENT.UPDATE,Visible_StateUpdate);
+		Set_State_Event(SM_STATE_EVENT.ON_ENTER,Visible_StateEnter);
+		Set_State_Event(SM_STATE_EVENT.ON_UPDATE,Visible_StateUpdate);
 	}
 	
 	// Medal by the coins: 2 gold, 1 silver; the level's best is kept and the next level unlocked

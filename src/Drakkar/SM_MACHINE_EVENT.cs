@@ -3,9 +3,7 @@ namespace Drakkar
 	public enum SM_MACHINE_EVENT
 	{
 		INITIALIZE = 0,
-		FIRST_BOOT = 0,
 		FIRST_FRAME = 1,
-		UPDATE_EXTERNAL = 2,
-		PUPPET_EXTERNAL_UPDATE = 2
+		UPDATE_EXTERNAL = 2
 	}
 }

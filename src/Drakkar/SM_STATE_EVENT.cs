@@ -3,10 +3,7 @@ namespace Drakkar
 	public enum SM_STATE_EVENT
 	{
 		ON_ENTER = 0,
-		ENTER = 0,
-		ENTER_STATE = 0,
 		ON_UPDATE = 1,
-		UPDATE = 1,
 		ON_EXIT = 2,
 		ON_TIMER = 3
 	}
