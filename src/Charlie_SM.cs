@@ -79,16 +79,16 @@ public class Charlie_SM : StateMachine<Charlie_SC>
                      ()=>{Camera_SC.instance.Get_Msg("Vertical",sc);});
         //MSG_CAMERA_CUSTOM_LAYOUT
         Register_Msg("CamC",
-                     ()=>{Camera_SC.instance.Params.O1=sc.Params.O1; ((State_Controller)Camera_SC.instance).Get_Msg("Custom",sc);});
+                     ()=>{Camera_SC.instance.Params.O1=sc.Params.O1; Camera_SC.instance.Get_Msg("Custom",sc);});
         //MSG_CAMERA_PIVOT_LAYOUT
         Register_Msg("CamP",
-                     ()=>{Camera_SC.instance.SaveMode(); Camera_SC.instance.Params.O1=sc.Params.O1; ((State_Controller)Camera_SC.instance).Get_Msg("Pivot",sc);});
+                     ()=>{Camera_SC.instance.SaveMode(); Camera_SC.instance.Params.O1=sc.Params.O1; Camera_SC.instance.Get_Msg("Pivot",sc);});
         //MSG_CAMERA_FRONT_LAYOUT
         Register_Msg("CamB",
-                     ()=>{((State_Controller)Camera_SC.instance).Get_Msg("Backward",sc);});
+                     ()=>{Camera_SC.instance.Get_Msg("Backward",sc);});
         //MSG_CAMERA_DEFAULT_LAYOUT                     
         Register_Msg("CamN",
-                     ()=>{((State_Controller)Camera_SC.instance).Get_Msg("Normal",sc);});
+                     ()=>{Camera_SC.instance.Get_Msg("Normal",sc);});
         //MSG_DISABLE_COLLISIONS                     
         Register_Msg("collOFF",
                      ()=>{sc._gameObject.layer=24;});
@@ -103,7 +103,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
                      ()=>{sc.StoreCheckPoint(sc._transform);});
         //MSG_CAMERA_STOP
         Register_Msg("stopCam",
-                     ()=>{((State_Controller)Camera_SC.instance).Get_Msg("Stop",sc);});
+                     ()=>{Camera_SC.instance.Get_Msg("Stop",sc);});
         //MSG_SHOOT
         Register_Msg("fire1",
                      MSG_Fire1);
@@ -296,7 +296,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
                 {
                     D_MainSpawner.instance.tr.position = Hitie.point;
                     // Each trap gets a random yaw.
-                    D_MainSpawner.instance.tr.rotation = Quaternion.Euler(0, (float)Random.Range(0,360), 0);
+                    D_MainSpawner.instance.tr.rotation = Quaternion.Euler(0, Random.Range(0,360), 0);
                 }
 
                 Player.SaveGame.TrapsInfo[Player.SaveGame.TrapSlots[sc.TrapGUIControl.Selected]].Ammo -= 1;
@@ -460,7 +460,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
                 // The ray starts one unit behind the muzzle so that targets pressed against the
                 // muzzle are still hit. An F1 of zero means a thin ray; otherwise line 431 sweeps
                 // a sphere of radius F1.
-                if(Physics.Raycast(firePoint-sc.MeshRoot.forward, sc.MeshRoot.forward, out hit, gun.MaxDistance, (int)sc.Weapons.GunLayers))
+                if(Physics.Raycast(firePoint-sc.MeshRoot.forward, sc.MeshRoot.forward, out hit, gun.MaxDistance, sc.Weapons.GunLayers))
                 {
                     DaProtoPuppet = hit.collider.gameObject;
                     distance = hit.distance;
@@ -484,7 +484,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
             }
             else
             {
-                if(Physics.SphereCast(firePoint-sc.MeshRoot.forward, sc.Params.F1, sc.MeshRoot.forward, out hit, gun.MaxDistance, (int)sc.Weapons.GunLayers))
+                if(Physics.SphereCast(firePoint-sc.MeshRoot.forward, sc.Params.F1, sc.MeshRoot.forward, out hit, gun.MaxDistance, sc.Weapons.GunLayers))
                 {
                     DaProtoPuppet = hit.collider.gameObject;
                     distance = hit.distance;
