@@ -752,7 +752,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
         // Pushing needs a Pushable and something on layer 18 within 1 unit ahead. The pushed body
         // copies the player's velocity.
-        if(sc.Pushable && Physics.Raycast(sc._transform.position, sc._transform.forward, 1.0f, 1 << 18))
+        if(sc.Pushable && Physics.Raycast(sc._transform.position, sc._transform.forward, 1.0f, Weapon.pushableLayer))
         {
               sc.SetGauntletOff();
               sc.SetGunOff();

@@ -162,7 +162,7 @@ public class Game_SC : State_Controller
 	   s_CoinTarget.SetScale(1+coinPulse, 1+coinPulse);
        s_HealthTarget.SetScale(1+healthPulse ,1+healthPulse);
        s_Combo.SetScale(1 + ComboPulse, 1 + ComboPulse);
-       s_Combo.SetRoll(0.0174532925f*(25*ComboPulse-12));
+       s_Combo.SetRoll(Mathf.Deg2Rad*(25*ComboPulse-12));
        s_Combo.SetColor(Color.Lerp(ComboColor, Color.white, ComboPulse));
        
        
