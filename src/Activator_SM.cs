@@ -202,10 +202,9 @@ public class Activator_SM : StateMachine<Activator_SC>
 	
 	void MoveToCinematic_StateEnter()
 	{
-		Transform Trans = null;
 		// The camera aims at the first target's "_cutscene" child if it exists, or else at the
 		// target itself; Targets must not be empty.
-		Trans = sc.Targets[0]._transform.FindChild("_cutscene");
+		Transform Trans = sc.Targets[0]._transform.FindChild("_cutscene");
 		if(!Trans) Trans = sc.Targets[0]._transform;
 		
 		sc.InCinematic = true;

@@ -546,15 +546,12 @@ public static float DeadZone(float val, float dead)
 {
     float sign = Mathf.Sign(val);
     float zone = sign * dead;
-    float k;
 
     if (Mathf.Abs(val) < dead)
         return 0;
 
     // Example: val = 0.75, dead = 0.5 gives (0.75 - 0.5) / 0.5 = 0.5; val = -0.75 gives -0.5.
-    k = Mathf.Clamp01((val - zone) * sign) / (sign * (1.0f - dead));
-
-    return k;
+    return Mathf.Clamp01((val - zone) * sign) / (sign * (1.0f - dead));
 }
 
 
