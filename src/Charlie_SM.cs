@@ -326,8 +326,8 @@ public class Charlie_SM : StateMachine<Charlie_SC>
 
         sc.Hitdirection = Vector3.zero;
         // F2 is the knockback strength from the sender, scaled by ten here. For example, F2 = 3
-        // becomes 30; line 337 turns Hitdirection into a 30-unit vector, and ApplyImpulse then
-        // pushes with 30 × 0.06 = 1.8 horizontally plus 150 upward.
+        // becomes 30; the knockback below turns Hitdirection into a 30-unit vector, and
+        // ApplyImpulse then pushes with 30 × 0.06 = 1.8 horizontally plus 150 upward.
         sc.Params.F2 *= 10;
 
         // O1 must be the source's Transform. Electrocution and sources without O1 leave
@@ -458,7 +458,7 @@ public class Charlie_SM : StateMachine<Charlie_SC>
             if(sc.Params.F1 == 0)
             {
                 // The ray starts one unit behind the muzzle so that targets pressed against the
-                // muzzle are still hit. An F1 of zero means a thin ray; otherwise line 431 sweeps
+                // muzzle are still hit. An F1 of zero means a thin ray; otherwise the sweep below uses
                 // a sphere of radius F1.
                 if(Physics.Raycast(firePoint-sc.MeshRoot.forward, sc.MeshRoot.forward, out hit, gun.MaxDistance, sc.Weapons.GunLayers))
                 {
