@@ -17,7 +17,6 @@ public class Confirm_SM : StateMachine<Confirm_SC>
 	#endregion
 
 	public STATES InitialState;
-	Confirm_SC cc;
 
 	void Awake()	{
 		// Depth 90 keeps the dialog camera drawn over lower-depth cameras.
@@ -44,7 +43,6 @@ public class Confirm_SM : StateMachine<Confirm_SC>
 	}
 
 	void Init_StateEnter()	{
-		cc = sc;
 		Confirm_SC.s_Text = Confirm_SC.confirmGUI.GetSprite("Title");
 		Confirm_SC.s_Yes = Confirm_SC.confirmGUI.GetSprite("Yes");
 		Confirm_SC.s_No = Confirm_SC.confirmGUI.GetSprite("No");
@@ -57,7 +55,7 @@ public class Confirm_SM : StateMachine<Confirm_SC>
 		// first entry.
 		Confirm_SC.s_Yes.SetState(Confirm_SC.alert);
 		Confirm_SC.s_No.SetState(Confirm_SC.alert);
-		cc.Audio = new AudioManager(cc.gameObject, 1);
+		sc.Audio = new AudioManager(sc.gameObject, 1);
 	}
 
 	void Show_StateEnter()	{
