@@ -458,8 +458,8 @@ public class Charlie_SM : StateMachine<Charlie_SC>
             if(sc.Params.F1 == 0)
             {
                 // The ray starts one unit behind the muzzle so that targets pressed against the
-                // muzzle are still hit. An F1 of zero means a thin ray; otherwise the sweep below uses
-                // a sphere of radius F1.
+                // muzzle are still hit. An F1 of zero means a thin ray; otherwise the sweep
+                // below uses a sphere of radius F1.
                 if(Physics.Raycast(firePoint-sc.MeshRoot.forward, sc.MeshRoot.forward, out hit, gun.MaxDistance, sc.Weapons.GunLayers))
                 {
                     DaProtoPuppet = hit.collider.gameObject;
